@@ -1,0 +1,1001 @@
+using System.Runtime.CompilerServices;
+using Microsoft.VisualC;
+using System;
+using System.ComponentModel;
+using System.Reflection;
+using wcl.wcl_int;
+using System.Runtime.InteropServices;
+
+[assembly: AssemblyVersion("6.5.11.0")]
+namespace wcl
+{
+    public sealed partial class wclOPPClient : Component
+    {
+        #pragma warning disable 169
+        private unsafe CwclOPPClient* m_pClient;
+        #pragma warning restore 169
+
+        private GCHandle gch_OnConnect = new GCHandle();
+        private GCHandle gch_OnDisconnect = new GCHandle();
+        private GCHandle gch_OnOBEXConnect = new GCHandle();
+        private GCHandle gch_OnOBEXDisconnect = new GCHandle();
+        private GCHandle gch_OnOBEXPutComplete = new GCHandle();
+        private GCHandle gch_OnOBEXProgress = new GCHandle();
+        private GCHandle gch_OnOBEXGetComplete = new GCHandle();
+
+        /// <summary>
+        /// Handler method for event - OnConnect
+        /// </summary>
+        private void DoConnect(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnConnect(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnDisconnect
+        /// </summary>
+        private void DoDisconnect()
+        {
+            raise_OnDisconnect(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXConnect
+        /// </summary>
+        private void DoOBEXConnect(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXConnect(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXDisconnect
+        /// </summary>
+        private void DoOBEXDisconnect()
+        {
+            raise_OnOBEXDisconnect(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXPutComplete
+        /// </summary>
+        private void DoOBEXPutComplete(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXPutComplete(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXProgress
+        /// </summary>
+        private void DoOBEXProgress(UInt32 dwPosition, UInt32 dwSize)
+        {
+            wclOBEXProgressEventArgs e = new wclOBEXProgressEventArgs();
+            e.Position = dwPosition;
+            e.Size = dwSize;
+            raise_OnOBEXProgress(this, e);
+        }
+
+        /// <summary>
+        /// Deletes unmanaged objects.
+        /// </summary>
+        private void Delete()
+        {
+            this.FreeGlobals();
+        }
+
+        /// <summary>
+        /// Disposes the object.
+        /// </summary>
+        /// <param name="disposing"></param>
+        protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Calls Delete method if the Dispose is called by user.
+            if (disposing)
+            {
+                try
+                {
+                    this.Delete(); // Deletes unmanaged objects.
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+                return;
+            }
+
+            // Other clean up.
+
+            try
+            {
+                this.FreeGlobals(); // Destroys global objects.
+            }
+            finally
+            {
+                base.Dispose(false);
+            }
+        }
+
+        /// <summary>
+        /// Performs the client connection.
+        /// </summary>
+        public unsafe Int32 Connect()
+        {
+            CwclOPPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return (ClientConnection.CreateConnection((CwclCustomClientConnection*)Temp));
+        }
+
+        /// <summary>
+        /// Closes the OBEX session.
+        /// </summary>
+        unsafe public Int32 CloseOBEXSession()
+        {
+            CwclOPPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_CloseOBEXSession((CwclCustomOBEXClient*)Temp);
+        }
+
+        /// <summary>
+        /// Opens the OBEX session.
+        /// </summary>
+        unsafe public Int32 OpenOBEXSession()
+        {
+            CwclOPPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_OpenOBEXSession((CwclCustomOBEXClient*)Temp);
+        }
+
+        /// <summary>
+        /// Gets an object from the remote device.
+        /// </summary>
+        /// <param name="ObjectName">
+        /// The name of the requested object.
+        /// </param>
+        public Int32 Get(String ObjectName)
+        {
+            return (Get(ObjectName, ""));
+        }
+
+        /// <summary>
+        /// Contains the bluetooth parameters.
+        /// This parameters are used only for Bluetooth transports.
+        /// </summary>
+        unsafe public wclClientBluetoothParams BluetoothParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientBluetoothParams Result = new wclClientBluetoothParams();
+                Result.m_pParams = ((Int32*)m_pClient)[112 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains a connect timeout value.
+        /// </summary>
+        unsafe public UInt32 ConnectTimeout
+        {
+            get
+            {
+                CwclOPPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (UInt32)((((Int32*)Temp)[116 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains an IrDA params.
+        /// This parameters are used only for an Infrared transport.
+        /// </summary>
+        unsafe public wclClientIrDAParams IrDAParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientIrDAParams Result = new wclClientIrDAParams();
+                Result.m_pParams = ((Int32*)m_pClient)[120 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains serial params.
+        /// This parameters are used only for a serial transport.
+        /// </summary>
+        unsafe public wclClientSerialParams SerialParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientSerialParams Result = new wclClientSerialParams();
+                Result.m_pParams = ((Int32*)m_pClient)[124 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains a transport layer.
+        /// See the wclClientTransport enumeration for more information.
+        /// </summary>
+        unsafe public wclClientTransport Transport
+        {
+            get
+            {
+                CwclOPPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclClientTransport)((((Int32*)Temp)[132 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current commection state.
+        /// See the wclClientState enumeration for more information.
+        /// </summary>
+        unsafe public wclClientState State
+        {
+            get
+            {
+                CwclOPPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclClientState)((((Int32*)Temp)[128 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current OBEX operation.
+        /// See the wclOBEXOperation enumeration for more information.
+        /// </summary>
+        unsafe public wclOBEXOperation OBEXOperation
+        {
+            get
+            {
+                CwclOPPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclOBEXOperation)((((Int32*)Temp)[176 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current OBEX state.
+        /// See the wclOBEXState enumeration for more information.
+        /// </summary>
+        unsafe public wclOBEXState OBEXState
+        {
+            get
+            {
+                CwclOPPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclOBEXState)((((Int32*)Temp)[164 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains OBEXParams.
+        /// </summary>
+        unsafe public wclClientOBEXParams OBEXParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientOBEXParams Result = new wclClientOBEXParams();
+                Result.m_pParams = ((Int32*)m_pClient)[160 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// This event occurs when the session connection terminates.
+        /// </summary>
+        public event EventHandler OnDisconnect;
+
+        [SpecialName]
+        protected void raise_OnDisconnect(Object value0, EventArgs value1)
+        {
+            EventHandler temp = OnDisconnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the connection to a server is succeeded or failed.
+        /// </summary>
+        public event wclConnectEventHandler OnConnect;
+
+        [SpecialName]
+        protected void raise_OnConnect(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnConnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the OBEX connection established or failed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXConnect;
+
+        [SpecialName]
+        protected void raise_OnOBEXConnect(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXConnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// This event occurs when the OBEX session terminates.
+        /// </summary>
+        public event EventHandler OnOBEXDisconnect;
+
+        [SpecialName]
+        protected void raise_OnOBEXDisconnect(Object value0, EventArgs value1)
+        {
+            EventHandler temp = OnOBEXDisconnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Put operation completed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXPutComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXPutComplete(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXPutComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when a Put or Get operation in progress.
+        /// </summary>
+        public event wclOBEXProgressEventHandler OnOBEXProgress;
+
+        [SpecialName]
+        protected void raise_OnOBEXProgress(Object value0, wclOBEXProgressEventArgs value1)
+        {
+            wclOBEXProgressEventHandler temp = OnOBEXProgress;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Get operation completed.
+        /// </summary>
+        public event wclOBEXGetCompleteEventHandler OnOBEXGetComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXGetComplete(Object value0, wclOBEXGetCompleteEventArgs value1)
+        {
+            wclOBEXGetCompleteEventHandler temp = OnOBEXGetComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+    }
+
+    public sealed class wclOBEXDirCompleteEventArgs : EventArgs
+    {
+        public wclFileSystemObjects Objects;
+        public Int32 Error;
+        public wclOBEXDirCompleteEventArgs()
+        {
+        }
+    }
+
+    public sealed partial class wclFTPClient : Component
+    {
+        #pragma warning disable 169
+        private unsafe CwclFTPClient* m_pClient;
+        #pragma warning restore 169
+
+        private GCHandle gch_OnConnect = new GCHandle();
+        private GCHandle gch_OnDisconnect = new GCHandle();
+        private GCHandle gch_OnOBEXConnect = new GCHandle();
+        private GCHandle gch_OnOBEXDisconnect = new GCHandle();
+        private GCHandle gch_OnOBEXPutComplete = new GCHandle();
+        private GCHandle gch_OnOBEXProgress = new GCHandle();
+        private GCHandle gch_OnOBEXDeleteComplete = new GCHandle();
+        private GCHandle gch_OnOBEXDirComplete = new GCHandle();
+        private GCHandle gch_OnOBEXGetComplete = new GCHandle();
+        private GCHandle gch_OnOBEXMakeDirComplete = new GCHandle();
+        private GCHandle gch_OnOBEXSetPathComplete = new GCHandle();
+
+        /// <summary>
+        /// Handler method for event - OnConnect
+        /// </summary>
+        private void DoConnect(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnConnect(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnDisconnect
+        /// </summary>
+        private void DoDisconnect()
+        {
+            raise_OnDisconnect(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXConnect
+        /// </summary>
+        private void DoOBEXConnect(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXConnect(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXDisconnect
+        /// </summary>
+        private void DoOBEXDisconnect()
+        {
+            raise_OnOBEXDisconnect(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXPutComplete
+        /// </summary>
+        private void DoOBEXPutComplete(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXPutComplete(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXProgress
+        /// </summary>
+        private void DoOBEXProgress(UInt32 dwPosition, UInt32 dwSize)
+        {
+            wclOBEXProgressEventArgs e = new wclOBEXProgressEventArgs();
+            e.Position = dwPosition;
+            e.Size = dwSize;
+            raise_OnOBEXProgress(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXDeleteComplete
+        /// </summary>
+        private void DoOBEXDeleteComplete(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXDeleteComplete(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXDirComplete
+        /// </summary>
+        private unsafe void DoOBEXDirComplete(CwclFileSystemObjects* pObjects, int iError)
+        {
+            wclOBEXDirCompleteEventArgs e = new wclOBEXDirCompleteEventArgs();
+            e.Error = iError;
+            // Copies pObjects to Objects.
+            if (pObjects == null)
+            {
+                e.Objects = null;
+            }
+            else
+            {
+                wclFileSystemObjects Objects = new wclFileSystemObjects();
+                e.Objects = Objects;
+                FileSystemObjectsHelper.CopyObjects(Objects.m_pObjects, pObjects);
+            }
+            raise_OnOBEXDirComplete(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXMakeDirComplete
+        /// </summary>
+        private void DoOBEXMakeDirComplete(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXMakeDirComplete(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXSetPathComplete
+        /// </summary>
+        private void DoOBEXSetPathComplete(int iError)
+        {
+            wclConnectEventArgs e = new wclConnectEventArgs();
+            e.Error = iError;
+            raise_OnOBEXSetPathComplete(this, e);
+        }
+
+        /// <summary>
+        /// Deletes unmanaged objects.
+        /// </summary>
+        private void Delete()
+        {
+            this.FreeGlobals();
+        }
+
+        /// <summary>
+        /// Disposes the object.
+        /// </summary>
+        /// <param name="disposing"></param>
+        protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Calls Delete method if the Dispose is called by user.
+            if (disposing)
+            {
+                try
+                {
+                    this.Delete(); // Deletes unmanaged objects.
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+                return;
+            }
+
+            // Other clean up.
+
+            try
+            {
+                this.FreeGlobals(); // Destroys global objects.
+            }
+            finally
+            {
+                base.Dispose(false);
+            }
+        }
+
+        /// <summary>
+        /// Performs the client connection.
+        /// </summary>
+        public unsafe Int32 Connect()
+        {
+            CwclFTPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return (ClientConnection.CreateConnection((CwclCustomClientConnection*)Temp));
+        }
+
+        /// <summary>
+        /// Closes the OBEX session.
+        /// </summary>
+        unsafe public Int32 CloseOBEXSession()
+        {
+            CwclFTPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_CloseOBEXSession((CwclCustomOBEXClient*)Temp);
+        }
+
+        /// <summary>
+        /// Opens the OBEX session.
+        /// </summary>
+        unsafe public Int32 OpenOBEXSession()
+        {
+            CwclFTPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_OpenOBEXSession((CwclCustomOBEXClient*)Temp);
+        }
+
+        /// <summary>
+        /// Gets an object from the remote device.
+        /// </summary>
+        /// <param name="ObjectName">
+        /// The name of the requested object.
+        /// </param>
+        public Int32 Get(String ObjectName)
+        {
+            return (Get(ObjectName, ""));
+        }
+
+        /// <summary>
+        /// Contains the bluetooth parameters.
+        /// This parameters are used only for Bluetooth transports.
+        /// </summary>
+        unsafe public wclClientBluetoothParams BluetoothParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientBluetoothParams Result = new wclClientBluetoothParams();
+                Result.m_pParams = ((Int32*)m_pClient)[112 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains a connect timeout value.
+        /// </summary>
+        unsafe public UInt32 ConnectTimeout
+        {
+            get
+            {
+                CwclFTPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (UInt32)((((Int32*)Temp)[116 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains an IrDA params.
+        /// This parameters are used only for an Infrared transport.
+        /// </summary>
+        unsafe public wclClientIrDAParams IrDAParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientIrDAParams Result = new wclClientIrDAParams();
+                Result.m_pParams = ((Int32*)m_pClient)[120 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains serial params.
+        /// This parameters are used only for a serial transport.
+        /// </summary>
+        unsafe public wclClientSerialParams SerialParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientSerialParams Result = new wclClientSerialParams();
+                Result.m_pParams = ((Int32*)m_pClient)[124 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// Contains a transport layer.
+        /// See the wclClientTransport enumeration for more information.
+        /// </summary>
+        unsafe public wclClientTransport Transport
+        {
+            get
+            {
+                CwclFTPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclClientTransport)((((Int32*)Temp)[132 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current commection state.
+        /// See the wclClientState enumeration for more information.
+        /// </summary>
+        unsafe public wclClientState State
+        {
+            get
+            {
+                CwclFTPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclClientState)((((Int32*)Temp)[128 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current OBEX operation.
+        /// See the wclOBEXOperation enumeration for more information.
+        /// </summary>
+        unsafe public wclOBEXOperation OBEXOperation
+        {
+            get
+            {
+                CwclFTPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclOBEXOperation)((((Int32*)Temp)[176 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains a current OBEX state.
+        /// See the wclOBEXState enumeration for more information.
+        /// </summary>
+        unsafe public wclOBEXState OBEXState
+        {
+            get
+            {
+                CwclFTPClient* Temp = m_pClient;
+                if (Temp == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                return (wclOBEXState)((((Int32*)Temp)[164 / 4]));
+            }
+        }
+
+        /// <summary>
+        /// Contains OBEXParams.
+        /// </summary>
+        unsafe public wclClientOBEXParams OBEXParams
+        {
+            get
+            {
+                if (m_pClient == null)
+                {
+                    throw new ObjectDisposedException(ToString());
+                }
+                wclClientOBEXParams Result = new wclClientOBEXParams();
+                Result.m_pParams = ((Int32*)m_pClient)[160 / 4];
+                return Result;
+            }
+        }
+
+        /// <summary>
+        /// This event occurs when the session connection terminates.
+        /// </summary>
+        public event EventHandler OnDisconnect;
+
+        [SpecialName]
+        protected void raise_OnDisconnect(Object value0, EventArgs value1)
+        {
+            EventHandler temp = OnDisconnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the connection to a server is succeeded or failed.
+        /// </summary>
+        public event wclConnectEventHandler OnConnect;
+
+        [SpecialName]
+        protected void raise_OnConnect(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnConnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the OBEX connection established or failed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXConnect;
+
+        [SpecialName]
+        protected void raise_OnOBEXConnect(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXConnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// This event occurs when the OBEX session terminates.
+        /// </summary>
+        public event EventHandler OnOBEXDisconnect;
+
+        [SpecialName]
+        protected void raise_OnOBEXDisconnect(Object value0, EventArgs value1)
+        {
+            EventHandler temp = OnOBEXDisconnect;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Put operation completed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXPutComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXPutComplete(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXPutComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when a Put or Get operation in progress.
+        /// </summary>
+        public event wclOBEXProgressEventHandler OnOBEXProgress;
+
+        [SpecialName]
+        protected void raise_OnOBEXProgress(Object value0, wclOBEXProgressEventArgs value1)
+        {
+            wclOBEXProgressEventHandler temp = OnOBEXProgress;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Delete operation completed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXDeleteComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXDeleteComplete(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXDeleteComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Dir operation completed.
+        /// </summary>
+        public event wclOBEXDirCompleteEventHandler OnOBEXDirComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXDirComplete(Object value0, wclOBEXDirCompleteEventArgs value1)
+        {
+            wclOBEXDirCompleteEventHandler temp = OnOBEXDirComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the Get operation completed.
+        /// </summary>
+        public event wclOBEXGetCompleteEventHandler OnOBEXGetComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXGetComplete(Object value0, wclOBEXGetCompleteEventArgs value1)
+        {
+            wclOBEXGetCompleteEventHandler temp = OnOBEXGetComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the MakeDir operation completed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXMakeDirComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXMakeDirComplete(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXMakeDirComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+
+        /// <summary>
+        /// Fires when the SetPath operation completed.
+        /// </summary>
+        public event wclConnectEventHandler OnOBEXSetPathComplete;
+
+        [SpecialName]
+        protected void raise_OnOBEXSetPathComplete(Object value0, wclConnectEventArgs value1)
+        {
+            wclConnectEventHandler temp = OnOBEXSetPathComplete;
+            if (temp != null)
+            {
+                temp(value0, value1);
+            }
+        }
+    }
+
+    namespace wcl_int
+    {
+        /// <summary>
+        /// Empty native type. Used as internal raw pointer (see C++ reinterpret_cast<char *>).
+        /// </summary>
+        [NativeCppClass, MiscellaneousBits(64), DebugInfoInPDB, UnsafeValueType]
+        internal struct @ev
+        {
+            [SpecialName]
+            public static unsafe void Assign(ev* destination, ev* source)
+            {
+                *(byte*)destination = *(byte*)source;
+            }
+        }
+    }
+}

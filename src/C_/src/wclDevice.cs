@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace wcl
+{
+public sealed class wclBluetoothDevice : IDisposable
+{
+  internal unsafe wcl_int.CwclBluetoothDevice *m_pDevice;
+
+  #region IDisposable Members
+
+  private unsafe void FreeDevice()
+    {
+	    wcl_int.CwclBluetoothDevice *pDevice;
+        wcl_int.CwclBluetoothDevice *p = m_pDevice;
+	     if(p != (wcl_int.CwclBluetoothDevice *)0)
+		{
+          pDevice = p;
+          Module1.btb((ATL.ap*)pDevice);
+            Module1.delete(pDevice);
+            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+			}
+	}
+
+	private unsafe void ReleaseDevice()
+    {
+	    wcl_int.CwclBluetoothDevice *pDevice;
+        wcl_int.CwclBluetoothDevice *p = m_pDevice;
+	     if(p != (wcl_int.CwclBluetoothDevice *)0)
+		{
+          pDevice = p;
+          Module1.btb((ATL.ap*)pDevice);
+            Module1.delete(pDevice);
+            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+			}
+	}
+
+  public unsafe int Unpair(wclBluetoothRadio Radio)
+  {
+    wcl_int.CwclBluetoothDevice *pThis = m_pDevice;
+   if(pThis == (wcl_int.CwclBluetoothDevice *)0)
+      throw new System.ObjectDisposedException(ToString());
+
+    if(Radio == null)
+      throw new CwclEInvalidArgument();
+
+    return Module1.aze(pThis, Radio.m_pRadio);
+  }
+
+  protected unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
+  {
+    if(Disposing)
+    {
+    	wcl_int.CwclBluetoothDevice *pDevice;
+		wcl_int.CwclBluetoothDevice *p = m_pDevice;
+		if(p != (wcl_int.CwclBluetoothDevice *)0)
+		{
+	          pDevice = p;
+              Module1.azo(pDevice);
+            Module1.delete(pDevice);
+            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+		}
+   }
+   else
+   {
+     ReleaseDevice();
+   }
+  }
+  public void Dispose()
+  {
+    Dispose(true);
+    System.GC. SuppressFinalize(this);
+  }
+  #endregion
+}
+}

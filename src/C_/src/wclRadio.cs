@@ -1,0 +1,134 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace wcl
+{
+  public sealed class wclBluetoothRadio : IDisposable
+{
+	public wclBluetoothRadio()
+	{
+          unsafe{
+      m_pRadio = (wcl_int.CwclBluetoothRadio *)Module1.@new(4);
+      try{
+      	if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
+                  	m_pRadio->m_eAPI = wclRadioAPIs.wclraaDefault;
+              else
+      	  m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+  }
+      catch{
+  Module1.delete(m_pRadio);
+		throw;
+      }
+}
+	}
+  internal unsafe wcl_int.CwclBluetoothRadio *m_pRadio;
+
+  private unsafe void FreeRadio()
+    {
+      if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
+      {
+        Module1.delete((void *)m_pRadio);
+        m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+      }
+    }
+
+	private unsafe void ReleaseRadio()
+    {
+	    FreeRadio();
+	}
+
+	public unsafe void Assign(wclBluetoothRadio Radio)
+	{
+    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0)
+      throw new System.ObjectDisposedException(ToString());
+
+    if(Radio == null)
+      throw new CwclEInvalidArgument();
+
+    wcl_int.CwclBluetoothRadio *pR = Radio.m_pRadio;
+      wcl_int.CwclBluetoothRadio *pDest;
+    if(pR != m_pRadio)
+    {
+    	pDest = m_pRadio;
+      pDest->m_eAPI = pR->m_eAPI;
+    }
+	}
+
+  public unsafe int SetConnectable([MarshalAs(UnmanagedType.U1)] bool Value)
+  {
+    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
+
+    wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
+    int iResult = Module1.awf(pThis);
+    if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
+
+    switch(pThis->m_eAPI)
+    {
+      case wclRadioAPIs.wclraaDefault: return 4;
+	  case wclRadioAPIs.wclraaNative: return Module1.awv(pThis, Value);
+	  case wclRadioAPIs.wclraaMicrosoft: return 4;
+      case wclRadioAPIs.wclraaBTH: return 4;
+    }
+    
+    return iResult;
+  }
+
+  public unsafe int SetDiscoverable([MarshalAs(UnmanagedType.U1)] bool Value)
+  {
+    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
+
+    wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
+    int iResult = Module1.awf(pThis);
+    if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
+
+    switch(pThis->m_eAPI)
+    {
+      case wclRadioAPIs.wclraaDefault: return 4;
+	  case wclRadioAPIs.wclraaNative: return Module1.aww(pThis, Value);
+	  case wclRadioAPIs.wclraaMicrosoft: return 4;
+      case wclRadioAPIs.wclraaBTH: return 4;
+    }
+    
+    return iResult;
+  }
+
+  public unsafe wclBluetoothAPI API
+  {
+    get{wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
+      if(pThis == (wcl_int.CwclBluetoothRadio *)0)
+        throw new System.ObjectDisposedException(ToString());
+
+      return (wclBluetoothAPI)pThis->m_eAPI;}
+    set{wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
+      if(pThis == (wcl_int.CwclBluetoothRadio *)0)
+        throw new System.ObjectDisposedException(ToString());
+      pThis->m_eAPI = (wclRadioAPIs)(int)value;}
+  }
+
+  #region IDisposable Members
+
+  protected unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
+  {
+    if(Disposing)
+    {
+      wcl_int.CwclBluetoothRadio *pRadio = m_pRadio;
+      if(pRadio != (wcl_int.CwclBluetoothRadio *)0)
+      {
+        Module1.delete((void *)pRadio);
+        m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+      }
+   }
+   else
+   {
+     ReleaseRadio();
+   }
+  }
+
+  public void Dispose()
+  {
+    Dispose(true);
+    System.GC. SuppressFinalize(this);
+  }
+  #endregion
+}
+}

@@ -1,0 +1,110 @@
+using System;
+
+namespace wcl
+{
+public sealed partial class wclBluetoothRadios : IDisposable
+{
+	internal unsafe wcl_int.CwclBluetoothRadios *m_pRadios;
+
+  public unsafe void Add(wclBluetoothRadio Radio)
+  {
+    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+      throw new System.ObjectDisposedException(ToString());
+    if(Radio == null)
+      throw new CwclEInvalidArgument();
+
+    wcl_int.CwclBluetoothRadio *p;
+    wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)Module1.@new(4);
+    if(pNew != (wcl_int.CwclBluetoothRadio *)0)
+    {
+      pNew->m_eAPI = wclRadioAPIs.wclraaDefault;
+      p = pNew;
+    }
+    else
+    {
+      p = (wcl_int.CwclBluetoothRadio *)0;
+    }
+    wcl_int.CwclBluetoothRadio *pR = Radio.m_pRadio;
+    if(pR != p)
+    {
+      p->m_eAPI = pR->m_eAPI;
+    }
+
+    if(Module1.axc(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
+    {
+      Module1.delete((void *)p);
+      throw new CwclEOutOfMemory();
+    }
+  }
+
+  public unsafe void Assigned(wclBluetoothRadios Radios)
+  {
+    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+      throw new System.ObjectDisposedException(ToString());
+    if(Radios == null)
+      throw new CwclEInvalidArgument();
+    wcl_int.CwclBluetoothRadios *pDest;
+    wcl_int.CwclBluetoothRadios *p = m_pRadios;
+    wcl_int.CwclBluetoothRadios *pSource;
+    {
+      pDest = p;
+      pSource = Radios.m_pRadios;
+      Module1.axd(pDest, pSource);
+    }
+  }
+
+  public unsafe void Clear()
+  {
+    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+      throw new System.ObjectDisposedException(ToString());
+
+    Module1.axe(m_pRadios);
+  }
+
+	public unsafe void Delete(uint Index)
+  {
+	    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+	    	throw new System.ObjectDisposedException(ToString());
+
+      Module1.axg(m_pRadios, (int)Index);
+	}
+
+  public unsafe uint Count
+  {
+  	get{
+      wcl_int.CwclBluetoothRadios *pThis = m_pRadios;
+      if(pThis == (wcl_int.CwclBluetoothRadios *)0)
+        throw new System.ObjectDisposedException(ToString());
+
+      return (uint)pThis->m_iCount;}
+  }
+
+  public unsafe wclBluetoothRadio this[uint Index]
+  {
+	get{wcl_int.CwclBluetoothRadios *pThis = m_pRadios;
+      wcl_int.CwclBluetoothRadio *pDest, p;
+      wclBluetoothRadio Radio;
+      if(pThis == (wcl_int.CwclBluetoothRadios *)0)
+        throw new System.ObjectDisposedException(ToString());
+      p = Module1.axi(pThis, (int)Index);
+      Radio = new wclBluetoothRadio();
+      pDest = Radio.m_pRadio;
+      if(pDest != p)
+      {
+        pDest->m_eAPI = p->m_eAPI;
+        
+      }
+      return Radio;}
+  }
+
+  #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+
+    #endregion
+}
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Runtime.InteropServices;
+using System. Text;
+
+namespace wcl
+{
+public sealed partial class wclBluetoothService : IDisposable
+{
+	public wclBluetoothService()
+	{
+        unsafe
+        {
+            m_pService = (wcl_int.CwclBluetoothService*) Module1.@new(32);
+            try
+            {
+                if (m_pService != null)
+                {
+                    m_pService = Module1.axq(m_pService);
+                }
+                else
+                {
+                    m_pService = null;
+                }
+            }
+            catch
+            {
+            	Module1.delete(m_pService);
+					throw;
+            }
+        }
+	}
+  internal unsafe wcl_int.CwclBluetoothService *m_pService;
+
+  private void ReleaseService()
+    {
+	    bwh();
+	}
+
+	public unsafe void Assign(wclBluetoothService Service)
+    {
+		if(m_pService == (wcl_int.CwclBluetoothService *)0)
+			throw new System.ObjectDisposedException(ToString());
+
+		if(Service == null)
+			throw new CwclEInvalidArgument();
+
+		Module1.axp(m_pService, Service.m_pService);
+    }
+
+  public unsafe byte Channel
+  {
+    get{wcl_int.CwclBluetoothService *pThis = m_pService;
+      if(pThis == (wcl_int.CwclBluetoothService *)0)
+        throw new System.ObjectDisposedException(ToString());
+
+      return pThis->m_iChannel;}
+    set{wcl_int.CwclBluetoothService *pThis = m_pService;
+	if(pThis == (wcl_int.CwclBluetoothService *)0)
+		throw new System.ObjectDisposedException(ToString());
+
+	wcl_int.CwclBluetoothService *p = pThis;
+	if(value != p->m_iChannel)
+	{
+		p->m_iChannel = value;
+		
+	}
+	}
+  }
+
+  public unsafe uint Handle
+  {
+  	get{wcl_int.CwclBluetoothService *pThis = m_pService;
+      if(pThis == (wcl_int.CwclBluetoothService *)0)
+        throw new System.ObjectDisposedException(ToString());
+
+      return (uint)pThis->m_iHandle;}
+    set{wcl_int.CwclBluetoothService *pThis = m_pService;
+      if(pThis == (wcl_int.CwclBluetoothService *)0)
+        throw new System.ObjectDisposedException(ToString());
+      pThis->m_iHandle = (int)value;}
+  }
+
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
+  {
+    if(Disposing)
+    {
+	   bwh();
+   }
+   else
+   {
+     bwh();
+   }
+  }
+
+  #region IDisposable Members
+
+  public void Dispose()
+  {
+    Dispose(true);
+    System.GC. SuppressFinalize(this);
+  }
+
+  #endregion
+}
+}

@@ -1,0 +1,107 @@
+using System;
+
+namespace wcl
+{
+public sealed partial class wclBluetoothServices : IDisposable
+{
+	internal unsafe wcl_int.CwclBluetoothServices *m_pServices;
+
+  public unsafe void Add(wclBluetoothService Service)
+  {
+    if(m_pServices == (wcl_int.CwclBluetoothServices *)0)
+      throw new System.ObjectDisposedException(ToString());
+    if(Service == null)
+      throw new CwclEInvalidArgument();
+
+    wcl_int.CwclBluetoothService *pService;
+    wcl_int.CwclBluetoothService *pMemory = (wcl_int.CwclBluetoothService *)Module1.@new(32);
+    try
+    {
+      if(pMemory != (wcl_int.CwclBluetoothService *)0)
+        pService = Module1.axq(pMemory);
+      else
+        pService = (wcl_int.CwclBluetoothService *)0;
+    }
+    catch
+    {
+      Module1.delete((void *)pMemory);
+      throw;
+    }
+
+    if(Module1.axp(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
+    {
+      Module1.delete((void *)pService);
+      throw new CwclEOutOfMemory();
+    }
+
+    if(Module1.axs(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
+    {
+      Module1.delete((void *)pService);
+      throw new CwclEOutOfMemory();
+    }
+  }
+
+  public unsafe void Assign(wclBluetoothServices Services)
+  {
+    if(m_pServices == (wcl_int.CwclBluetoothServices *)0)
+      throw new System.ObjectDisposedException(ToString());
+    if(Services == null)
+      throw new CwclEInvalidArgument();
+
+    Module1.axt(m_pServices, Services.m_pServices);
+  }
+
+	public unsafe void Clear()
+  {
+    wcl_int.CwclBluetoothServices *pThis = m_pServices;
+      if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
+
+      if(pThis->m_iCount != 0)
+      {
+        for(; ; )
+        {
+          Module1.axx(pThis, 0);
+          if(pThis->m_iCount == 0) break;
+        }
+      }
+	}
+
+	public unsafe void Delete(uint Index)
+  {
+    wcl_int.CwclBluetoothServices *pThis = m_pServices;
+      if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
+
+      Module1.axx(pThis, (int)Index);
+	}
+
+  public unsafe uint Count
+  {
+  	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
+      if(pThis == (wcl_int.CwclBluetoothServices *)0)
+        throw new System.ObjectDisposedException(ToString());
+
+      return (uint)pThis->m_iCount;}
+  }
+
+  public unsafe wclBluetoothService this[uint Index]
+  {
+	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
+    if(pThis == (wcl_int.CwclBluetoothServices *)0)
+      throw new System.ObjectDisposedException(ToString());
+    wcl_int.CwclBluetoothService *p = Module1.axz(pThis, (int)Index);
+    wclBluetoothService Service = new wclBluetoothService();
+    Module1.axp(Service.m_pService, p);
+    return Service;}
+  }
+
+  #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+
+    #endregion
+}
+}

@@ -1,0 +1,155 @@
+namespace wcl {
+  using System;
+  using System.Runtime.InteropServices;
+  using System.ComponentModel;
+
+  public sealed partial class wclClient : System.ComponentModel.Component {
+    private unsafe wcl_int.CwclClient* m_pClient;
+    private GCHandle gch_OnConnect;
+    private GCHandle gch_OnDisconnect;
+    private GCHandle gch_OnData;
+
+    private void DoConnect(int iError) {
+      wclConnectEventArgs args = new wclConnectEventArgs();
+      args.Error = iError;
+      raise_OnConnect(this, args);    
+      
+    }
+
+    private void DoDisconnect() {
+      raise_OnDisconnect(this, EventArgs.Empty);
+
+    }
+
+    unsafe private void DoData(IntPtr lpBuffer, UInt32 dwSize) {
+      wclDataEventArgs args = new wclDataEventArgs();
+      args.Size = dwSize;
+      args.Data = new Byte[dwSize];
+      Marshal.Copy(lpBuffer, args.Data, 0, (int)dwSize);
+      raise_OnData(this, args);
+ 
+    }
+
+    private void Destroy() {
+      DebugDispose();
+
+    }
+
+    public int Connect() {
+     unsafe {
+        if (m_pClient == null) {
+          throw new System.ObjectDisposedException(this.ToString());
+        }
+        return wclCommon.wclClientConnect((wcl_int.CwclCustomClientConnection*)m_pClient);
+      }
+    }
+
+    public wclClientBluetoothParams BluetoothParams  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          wclClientBluetoothParams retClientBluetoothParams = new wclClientBluetoothParams();
+          retClientBluetoothParams.m_pParams = m_pClient->BluetoothParams;
+          return retClientBluetoothParams;        
+        }
+      }
+    }
+    public UInt32 ConnectTimeout  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          return (UInt32 )m_pClient->ConnectTimeout;
+        }
+      }
+    }
+    public wclClientIrDAParams IrDAParams  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          wclClientIrDAParams retClientIrDAParams = new wclClientIrDAParams();
+          retClientIrDAParams.m_pParams = m_pClient->IrDAParams;
+          return retClientIrDAParams;        
+        }
+      }
+    }
+    public wclClientSerialParams SerialParams  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          wclClientSerialParams retClientSerialParams = new wclClientSerialParams();
+          retClientSerialParams.m_pParams = m_pClient->SerialParams;
+          return retClientSerialParams;        
+        }
+      }
+    }
+    public wclClientTransport Transport  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          return (wclClientTransport)m_pClient->Transport;
+        }
+      }
+    }
+    public wclClientState State  {
+      get {
+        unsafe {
+          if (m_pClient == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          return (wclClientState)m_pClient->State;
+        }
+      }
+    }
+
+    public event EventHandler OnDisconnect;
+
+    protected void raise_OnDisconnect(object value0, EventArgs value1) {
+      EventHandler ev = OnDisconnect;
+      if (ev != null)
+        ev(value0, value1);
+    }
+
+
+    public event wclConnectEventHandler OnConnect;
+
+    protected void raise_OnConnect(object value0, wclConnectEventArgs value1) {
+      wclConnectEventHandler ev = OnConnect;
+      if (ev != null)
+        ev(value0, value1);
+    }
+
+    public event wclDataEventHandler OnData;
+
+    protected void raise_OnData(object value0, wclDataEventArgs value1) {
+      wclDataEventHandler ev = OnData;
+      if (ev != null)
+        ev(value0, value1);
+    }
+
+    protected override sealed void Dispose(bool disposing) {
+      if (disposing) {
+        try {
+          Destroy();
+        } finally {
+          base.Dispose(true);
+        }
+      } else {
+        try {
+          DebugDispose();
+        } finally {
+          base.Dispose(false);
+        }
+      }
+    }
+  }
+}

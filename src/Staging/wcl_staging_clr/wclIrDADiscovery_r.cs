@@ -1,0 +1,96 @@
+namespace wcl {
+  using System;
+  using System.Runtime.InteropServices;
+  using System.ComponentModel;
+
+  public sealed partial class wclIrDADiscovery : Component {
+    private unsafe wcl_int.CwclIrDADiscovery* m_pDiscovery = null;
+    private GCHandle gch_OnStarted;
+    private GCHandle gch_OnComplete;
+
+    unsafe private void DoComplete(wcl_int.CwclIrDADevices* pDevices) {
+      wclIrDACompleteEventArgs args = new wclIrDACompleteEventArgs();
+      args.Devices = null;
+      if (pDevices != null) {
+        wclIrDADevices retwclIrDADevices = new wclIrDADevices();
+        args.Devices = retwclIrDADevices;
+        wclCommon.wclIrDADevicesAssign(retwclIrDADevices.m_pDevices, pDevices);
+      }
+      raise_OnComplete(this, args);
+
+    }
+
+    private void DoStarted() {
+      raise_OnStarted(this, EventArgs.Empty);
+
+    }
+
+    private void Destroy() {
+      DebugDispose();
+
+    }
+
+    protected override sealed void Dispose(bool disposing) {
+      if (disposing) {
+        try {
+          Destroy();
+        } finally {
+          base.Dispose(true);
+        }
+      } else {
+        try {
+          DebugDispose();
+        } finally {
+          base.Dispose(false);
+        }
+      }
+    }
+
+    public int Discovery() {
+      unsafe {
+        wcl_int.CwclIrDADiscovery* pDiscovery = m_pDiscovery;
+        if (pDiscovery == null) {
+          throw new System.ObjectDisposedException(this.ToString());
+        }
+        return wclCommon.wclIrDADiscoveryDiscovery(pDiscovery);
+      }
+    }
+    public int Terminate() {
+      unsafe {
+        wcl_int.CwclIrDADiscovery* pDiscovery = m_pDiscovery;
+        if (pDiscovery == null) {
+          throw new System.ObjectDisposedException(this.ToString());
+        }
+        return wclCommon.wclIrDADiscoveryTerminate(pDiscovery);
+      }
+    }
+    public Boolean Active {
+     [return: MarshalAs(UnmanagedType.U1)]
+     get {
+       unsafe {
+          wcl_int.CwclIrDADiscovery* pDiscovery = m_pDiscovery;
+          if (pDiscovery == null) {
+            throw new System.ObjectDisposedException(this.ToString());
+          }
+          if (pDiscovery->m_Task.InProgress == -1) {
+            return (Byte)0 != 0;
+          } else {
+            return (Byte)1 != 0;
+          }
+        }
+        }
+      }
+    public event wclIrDACompleteEventHandler OnComplete;
+    protected void raise_OnComplete(object value0, wclIrDACompleteEventArgs value1) {
+      wclIrDACompleteEventHandler ev = OnComplete;
+      if (ev != null)
+        ev(value0, value1);
+    }
+    public event EventHandler OnStarted;
+    protected void raise_OnStarted(object value0, EventArgs value1) {
+      EventHandler ev = OnStarted;
+      if (ev != null)
+        ev(value0, value1);
+    }
+  } //wclIrDADiscovery
+}

@@ -1,0 +1,130 @@
+namespace wcl
+{
+    #region Imports
+
+    using System;
+    using System.Runtime.InteropServices;
+    using System.Runtime.CompilerServices;
+    using System.ComponentModel;
+    using wcl_int;
+    #endregion
+
+    public sealed partial class wclBluetoothDiscovery : Component
+    {
+        unsafe CwclBluetoothDiscovery* m_pDiscovery;
+        GCHandle gch_OnStarted, gch_OnComplete;
+
+        unsafe void DoDiscoveryStarted(CwclBluetoothRadio* pRadio)
+        {
+            wclBluetoothDiscoveryStartedEventArgs oEv = new wclBluetoothDiscoveryStartedEventArgs();
+            wclBluetoothRadio oRadio = new wclBluetoothRadio();
+            oEv.Radio = oRadio;
+            CwclBluetoothRadio* pTmp = oRadio.m_pRadio;
+            if (pRadio != pTmp)
+                *pTmp = *pRadio;
+            raise_OnDiscoveryStarted(this, oEv);
+        }
+
+        unsafe void DoDiscoveryComplete(CwclBluetoothRadio* pRadio, CwclBluetoothDevices* pDevices)
+        {
+            wclBluetoothDiscoveryCompleteEventArgs oEv = new wclBluetoothDiscoveryCompleteEventArgs();
+            wclBluetoothRadio oRadio = new wclBluetoothRadio();
+            oEv.Radio = oRadio;
+            CwclBluetoothRadio* pTmp = oRadio.m_pRadio;
+            if (pRadio != pTmp)
+                *pTmp = *pRadio;
+            oEv.Devices = null;
+            if (pDevices != null)
+            {
+                wclBluetoothDevices oDevices = new wclBluetoothDevices();
+                oEv.Devices = oDevices;
+                Module1.DevicesCopy(oDevices.m_pDevices, pDevices);
+            }
+            raise_OnDiscoveryComplete(this, oEv);
+        }
+
+        public int Discovery(wclBluetoothRadio Radio) { return Discovery(Radio, (Byte)15); }
+        public unsafe int Discovery(wclBluetoothRadio Radio, Byte Timeout)
+        {
+            CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
+            if (pDiscovery == null) throw new ObjectDisposedException(ToString());
+            if (Radio == null) throw new CwclEInvalidArgument();
+            return Module1.wclBluetoothDiscovery_Discovery(pDiscovery, Radio.m_pRadio, Timeout);
+        }
+
+        public unsafe int EnumRadios(wclBluetoothRadios Radios)
+        {
+            CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
+            if (pDiscovery == null) throw new ObjectDisposedException(ToString());
+            if (Radios == null) throw new CwclEInvalidArgument();
+            return Module1.wclBluetoothDiscovery_EnumRadios(pDiscovery, Radios.m_pRadios);
+        }
+
+        public unsafe int Terminate()
+        {
+            CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
+            if (pDiscovery == null) throw new ObjectDisposedException(ToString());
+            return Module1.wclBluetoothDiscovery_Terminate(pDiscovery);
+        }
+
+        public unsafe bool Active
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { CwclBluetoothDiscovery* pDiscovery = m_pDiscovery; if (pDiscovery == null) throw new ObjectDisposedException(ToString()); return pDiscovery->FActive != 0; }
+
+        }
+
+        #region Events
+        public event wclBluetoothDiscoveryStartedEventHandler OnDiscoveryStarted;
+
+        // Triggers the OnDiscoveryStarted event
+        [SpecialName]
+        protected void raise_OnDiscoveryStarted(Object value0, wclBluetoothDiscoveryStartedEventArgs value1)
+        {
+            wclBluetoothDiscoveryStartedEventHandler h = OnDiscoveryStarted;
+            if (h != null) h(value0, value1);
+        }
+
+        public event wclBluetoothDiscoveryCompleteEventHandler OnDiscoveryComplete;
+
+        // Triggers the OnDiscoveryComplete event
+        [SpecialName]
+        protected void raise_OnDiscoveryComplete(Object value0, wclBluetoothDiscoveryCompleteEventArgs value1)
+        {
+            wclBluetoothDiscoveryCompleteEventHandler h = OnDiscoveryComplete;
+            if (h != null) h(value0, value1);
+        }
+        #endregion
+
+        private void Destroy()
+        {
+            FreeNative();
+        }
+
+        protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                    Destroy();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                    FreeNative();
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}
