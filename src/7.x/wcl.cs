@@ -24,6 +24,22 @@ namespace wcl
         private GCHandle gch_OnOBEXGetComplete = new GCHandle();
 
         /// <summary>
+        /// Creates the client: its native object, with the handlers of its events.
+        /// </summary>
+        public unsafe wclOPPClient()
+        {
+            m_pClient = (CwclOPPClient*)Module1.@new((UInt32)sizeof(CwclOPPClient));
+            CwclCustomOBEXClient* Temp = (CwclCustomOBEXClient*)m_pClient;
+            ClientOBEX.CwclCustomOBEXClient_Init(Temp);
+            Temp->Connection.FOnConnect = wclCommon.Pin(ref gch_OnConnect, new wclConnectEvent(DoConnect));
+            Temp->Connection.FOnDisconnect = wclCommon.Pin(ref gch_OnDisconnect, new wclNotifyEvent(DoDisconnect));
+            Temp->FOnOBEXConnect = wclCommon.Pin(ref gch_OnOBEXConnect, new wclConnectEvent(DoOBEXConnect));
+            Temp->FOnOBEXDisconnect = wclCommon.Pin(ref gch_OnOBEXDisconnect, new wclNotifyEvent(DoOBEXDisconnect));
+            Temp->FOnOBEXPutComplete = wclCommon.Pin(ref gch_OnOBEXPutComplete, new wclConnectEvent(DoOBEXPutComplete));
+            Temp->FOnOBEXProgress = wclCommon.Pin(ref gch_OnOBEXProgress, new wclOBEXProgressEvent(DoOBEXProgress));
+        }
+
+        /// <summary>
         /// Handler method for event - OnConnect
         /// </summary>
         private void DoConnect(int iError)
@@ -86,6 +102,27 @@ namespace wcl
         private void Delete()
         {
             this.FreeGlobals();
+        }
+
+        /// <summary>
+        /// Frees the native object and the handlers' handles.
+        /// </summary>
+        private unsafe void FreeGlobals()
+        {
+            CwclOPPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                return;
+            }
+            m_pClient = null;
+            ClientOBEX.CwclCustomOBEXClient_Free((CwclCustomOBEXClient*)Temp);
+            Module1.delete(Temp);
+            wclCommon.Unpin(ref gch_OnConnect);
+            wclCommon.Unpin(ref gch_OnDisconnect);
+            wclCommon.Unpin(ref gch_OnOBEXConnect);
+            wclCommon.Unpin(ref gch_OnOBEXDisconnect);
+            wclCommon.Unpin(ref gch_OnOBEXPutComplete);
+            wclCommon.Unpin(ref gch_OnOBEXProgress);
         }
 
         /// <summary>
@@ -174,6 +211,26 @@ namespace wcl
         }
 
         /// <summary>
+        /// Gets an object of a type from the remote device.
+        /// </summary>
+        /// <param name="ObjectName">
+        /// The name of the requested object.
+        /// </param>
+        /// <param name="ObjectType">
+        /// The type of the requested object.
+        /// </param>
+        public unsafe Int32 Get(String ObjectName, String ObjectType)
+        {
+            CwclOPPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_Get((CwclCustomOBEXClient*)Temp, ObjectName, ObjectType);
+        }
+
+        /// <summary>
         /// Contains the bluetooth parameters.
         /// This parameters are used only for Bluetooth transports.
         /// </summary>
@@ -186,7 +243,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientBluetoothParams Result = new wclClientBluetoothParams();
-                Result.m_pParams = ((Int32*)m_pClient)[112 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.BluetoothParams;
                 return Result;
             }
         }
@@ -220,7 +277,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientIrDAParams Result = new wclClientIrDAParams();
-                Result.m_pParams = ((Int32*)m_pClient)[120 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.IrDAParams;
                 return Result;
             }
         }
@@ -238,7 +295,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientSerialParams Result = new wclClientSerialParams();
-                Result.m_pParams = ((Int32*)m_pClient)[124 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.SerialParams;
                 return Result;
             }
         }
@@ -323,7 +380,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientOBEXParams Result = new wclClientOBEXParams();
-                Result.m_pParams = ((Int32*)m_pClient)[160 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->OBEXParams;
                 return Result;
             }
         }
@@ -462,6 +519,27 @@ namespace wcl
         private GCHandle gch_OnOBEXSetPathComplete = new GCHandle();
 
         /// <summary>
+        /// Creates the client: its native object, with the handlers of its events.
+        /// </summary>
+        public unsafe wclFTPClient()
+        {
+            m_pClient = (CwclFTPClient*)Module1.@new((UInt32)sizeof(CwclFTPClient));
+            CwclCustomOBEXClient* Temp = (CwclCustomOBEXClient*)m_pClient;
+            ClientOBEX.CwclCustomOBEXClient_Init(Temp);
+            Temp->Connection.FOnConnect = wclCommon.Pin(ref gch_OnConnect, new wclConnectEvent(DoConnect));
+            Temp->Connection.FOnDisconnect = wclCommon.Pin(ref gch_OnDisconnect, new wclNotifyEvent(DoDisconnect));
+            Temp->FOnOBEXConnect = wclCommon.Pin(ref gch_OnOBEXConnect, new wclConnectEvent(DoOBEXConnect));
+            Temp->FOnOBEXDisconnect = wclCommon.Pin(ref gch_OnOBEXDisconnect, new wclNotifyEvent(DoOBEXDisconnect));
+            Temp->FOnOBEXPutComplete = wclCommon.Pin(ref gch_OnOBEXPutComplete, new wclConnectEvent(DoOBEXPutComplete));
+            Temp->FOnOBEXProgress = wclCommon.Pin(ref gch_OnOBEXProgress, new wclOBEXProgressEvent(DoOBEXProgress));
+            CwclFTPClient* Client = m_pClient;
+            Client->FOnOBEXDeleteComplete = wclCommon.Pin(ref gch_OnOBEXDeleteComplete, new wclConnectEvent(DoOBEXDeleteComplete));
+            Client->FOnOBEXDirComplete = wclCommon.Pin(ref gch_OnOBEXDirComplete, new wclOBEXDirCompleteEvent(DoOBEXDirComplete));
+            Client->FOnOBEXMakeDirComplete = wclCommon.Pin(ref gch_OnOBEXMakeDirComplete, new wclConnectEvent(DoOBEXMakeDirComplete));
+            Client->FOnOBEXSetPathComplete = wclCommon.Pin(ref gch_OnOBEXSetPathComplete, new wclConnectEvent(DoOBEXSetPathComplete));
+        }
+
+        /// <summary>
         /// Handler method for event - OnConnect
         /// </summary>
         private void DoConnect(int iError)
@@ -578,6 +656,31 @@ namespace wcl
         }
 
         /// <summary>
+        /// Frees the native object and the handlers' handles.
+        /// </summary>
+        private unsafe void FreeGlobals()
+        {
+            CwclFTPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                return;
+            }
+            m_pClient = null;
+            wclCommon.Unpin(ref gch_OnOBEXDeleteComplete);
+            wclCommon.Unpin(ref gch_OnOBEXDirComplete);
+            wclCommon.Unpin(ref gch_OnOBEXMakeDirComplete);
+            wclCommon.Unpin(ref gch_OnOBEXSetPathComplete);
+            ClientOBEX.CwclCustomOBEXClient_Free((CwclCustomOBEXClient*)Temp);
+            Module1.delete(Temp);
+            wclCommon.Unpin(ref gch_OnConnect);
+            wclCommon.Unpin(ref gch_OnDisconnect);
+            wclCommon.Unpin(ref gch_OnOBEXConnect);
+            wclCommon.Unpin(ref gch_OnOBEXDisconnect);
+            wclCommon.Unpin(ref gch_OnOBEXPutComplete);
+            wclCommon.Unpin(ref gch_OnOBEXProgress);
+        }
+
+        /// <summary>
         /// Disposes the object.
         /// </summary>
         /// <param name="disposing"></param>
@@ -663,6 +766,26 @@ namespace wcl
         }
 
         /// <summary>
+        /// Gets an object of a type from the remote device.
+        /// </summary>
+        /// <param name="ObjectName">
+        /// The name of the requested object.
+        /// </param>
+        /// <param name="ObjectType">
+        /// The type of the requested object.
+        /// </param>
+        public unsafe Int32 Get(String ObjectName, String ObjectType)
+        {
+            CwclFTPClient* Temp = m_pClient;
+            if (Temp == null)
+            {
+                throw new ObjectDisposedException(ToString());
+            }
+
+            return ClientOBEX.CwclCustomOBEXClient_Get((CwclCustomOBEXClient*)Temp, ObjectName, ObjectType);
+        }
+
+        /// <summary>
         /// Contains the bluetooth parameters.
         /// This parameters are used only for Bluetooth transports.
         /// </summary>
@@ -675,7 +798,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientBluetoothParams Result = new wclClientBluetoothParams();
-                Result.m_pParams = ((Int32*)m_pClient)[112 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.BluetoothParams;
                 return Result;
             }
         }
@@ -709,7 +832,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientIrDAParams Result = new wclClientIrDAParams();
-                Result.m_pParams = ((Int32*)m_pClient)[120 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.IrDAParams;
                 return Result;
             }
         }
@@ -727,7 +850,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientSerialParams Result = new wclClientSerialParams();
-                Result.m_pParams = ((Int32*)m_pClient)[124 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->Connection.SerialParams;
                 return Result;
             }
         }
@@ -812,7 +935,7 @@ namespace wcl
                     throw new ObjectDisposedException(ToString());
                 }
                 wclClientOBEXParams Result = new wclClientOBEXParams();
-                Result.m_pParams = ((Int32*)m_pClient)[160 / 4];
+                Result.m_pParams = ((CwclCustomOBEXClient*)m_pClient)->OBEXParams;
                 return Result;
             }
         }

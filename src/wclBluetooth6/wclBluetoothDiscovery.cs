@@ -14,6 +14,13 @@ namespace wcl
         unsafe CwclBluetoothDiscovery* m_pDiscovery;
         GCHandle gch_OnStarted, gch_OnComplete;
 
+        public unsafe wclBluetoothDiscovery()
+        {
+            m_pDiscovery = (CwclBluetoothDiscovery*)Module1.@new((uint)sizeof(CwclBluetoothDiscovery));
+            m_pDiscovery->FOnStarted = wclCommon.Pin(ref gch_OnStarted, new wclBluetoothDiscoveryStartedEvent(DoDiscoveryStarted));
+            m_pDiscovery->FOnComplete = wclCommon.Pin(ref gch_OnComplete, new wclBluetoothDiscoveryCompleteEvent(DoDiscoveryComplete));
+        }
+
         unsafe void DoDiscoveryStarted(CwclBluetoothRadio* pRadio)
         {
             wclBluetoothDiscoveryStartedEventArgs oEv = new wclBluetoothDiscoveryStartedEventArgs();
@@ -99,6 +106,18 @@ namespace wcl
         private void Destroy()
         {
             FreeNative();
+        }
+
+        unsafe void FreeNative()
+        {
+            CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
+            if (pDiscovery == null) return;
+            // a running inquiry ends as terminated
+            Module1.wclBluetoothDiscovery_Terminate(pDiscovery);
+            m_pDiscovery = null;
+            Module1.delete(pDiscovery);
+            wclCommon.Unpin(ref gch_OnStarted);
+            wclCommon.Unpin(ref gch_OnComplete);
         }
 
         protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)

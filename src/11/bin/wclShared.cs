@@ -2,6 +2,10 @@ namespace wcl
 {
     public sealed class wclSerialDevice : System.IDisposable
     {
+        public unsafe wclSerialDevice()
+        {
+            m_pDevice = Module1.bnz((wcl_int.CwclSerialDevice*)Module1.@new(12u));
+        }
         internal unsafe wcl_int.CwclSerialDevice* m_pDevice;
         private unsafe void ReleaseDevice()
         {
@@ -86,6 +90,10 @@ namespace wcl
     }
     public sealed partial class wclSerialDevices : System.IDisposable
     {
+        public unsafe wclSerialDevices()
+        {
+            m_pDevices = (wcl_int.CwclSerialDevices*)Module1.@new((uint)sizeof(wcl_int.CwclSerialDevices));
+        }
         internal unsafe wcl_int.CwclSerialDevices* m_pDevices;
         public unsafe void Add(wclSerialDevice Device)
         {
@@ -162,6 +170,30 @@ namespace wcl
                 return (uint) (*((int*) ((byte*)pDevices + 16)));
             }
         }
+        public unsafe wclSerialDevice this[uint Index]
+        {
+            get
+            {
+                var pDevices = m_pDevices;
+                if (pDevices == null)
+                {
+                    throw new System.ObjectDisposedException(ToString());
+                }
+                wcl_int.CwclSerialDevice* p = Module1.SerialDevicesItem(pDevices, (int) Index);
+                wclSerialDevice Device = new wclSerialDevice();
+                Module1.bny(Device.m_pDevice, p);
+                return Device;
+            }
+        }
+        private unsafe void Dispose(bool c)
+        {
+            if (m_pDevices != null)
+            {
+                Clear();
+                Module1.delete((void*)m_pDevices);
+                m_pDevices = null;
+            }
+        }
         public void Dispose()
         {
             Dispose(true);
@@ -170,6 +202,10 @@ namespace wcl
     }
     public sealed class wclSerialDiscovery : System.ComponentModel.Component
     {
+        public unsafe wclSerialDiscovery()
+        {
+            m_pDiscovery = (wcl_int.CwclSerialDiscovery*)Module1.@new((uint)sizeof(wcl_int.CwclSerialDiscovery));
+        }
         private unsafe wcl_int.CwclSerialDiscovery* m_pDiscovery;
         private void ReleaseDiscovery()
         {
@@ -342,7 +378,7 @@ namespace wcl.wcl_int
         (CwclBluetoothRadio* pRadio, CwclBluetoothDevices* pDevices);
     internal unsafe delegate void wclBluetoothDiscoveryStartedEvent(CwclBluetoothRadio* pRadio);
     internal delegate void wclConnectEvent(int iError);
-    internal unsafe delegate void wclDataEvent(void* lpBuffer, uint dwSize);
+    internal delegate void wclDataEvent(System.IntPtr lpBuffer, uint dwSize);
     internal unsafe delegate void wclIrDACompleteEvent(CwclIrDADevices* pDevices);
     internal delegate void wclNotifyEvent();
     internal unsafe delegate void wclOBEXDirCompleteEvent(CwclFileSystemObjects* pObjects, int iError);

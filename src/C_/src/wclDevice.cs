@@ -5,6 +5,11 @@ namespace wcl
 {
 public sealed class wclBluetoothDevice : IDisposable
 {
+  public unsafe wclBluetoothDevice()
+  {
+    m_pDevice = (wcl_int.CwclBluetoothDevice *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothDevice));
+  }
+
   internal unsafe wcl_int.CwclBluetoothDevice *m_pDevice;
 
   #region IDisposable Members

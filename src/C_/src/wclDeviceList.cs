@@ -4,6 +4,11 @@ namespace wcl
 {
   public sealed partial class wclBluetoothDevices : IDisposable
   {
+    public unsafe wclBluetoothDevices()
+    {
+      m_pDevices = (wcl_int.CwclBluetoothDevices *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothDevices));
+    }
+
   	internal unsafe wcl_int.CwclBluetoothDevices *m_pDevices;
 
     public unsafe void Assign(wclBluetoothDevices Devices)
@@ -49,6 +54,27 @@ namespace wcl
         throw new System.ObjectDisposedException(ToString());
 
       return (uint)pThis->m_iCount;}
+    }
+
+    public unsafe wclBluetoothDevice this[uint Index]
+    {
+      get{wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
+      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+        throw new System.ObjectDisposedException(ToString());
+      wcl_int.CwclBluetoothDevice *p = Module1.DevicesItem(pThis, (int)Index);
+      wclBluetoothDevice Device = new wclBluetoothDevice();
+      *Device.m_pDevice = *p;
+      return Device;}
+    }
+
+    private unsafe void Dispose(bool Disposing)
+    {
+      if(m_pDevices != (wcl_int.CwclBluetoothDevices *)0)
+      {
+        Clear();
+        Module1.delete((void *)m_pDevices);
+        m_pDevices = (wcl_int.CwclBluetoothDevices *)0;
+      }
     }
     
     #region IDisposable Members

@@ -4,6 +4,11 @@ namespace wcl
 {
 public sealed partial class wclBluetoothRadios : IDisposable
 {
+  public unsafe wclBluetoothRadios()
+  {
+    m_pRadios = (wcl_int.CwclBluetoothRadios *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothRadios));
+  }
+
 	internal unsafe wcl_int.CwclBluetoothRadios *m_pRadios;
 
   public unsafe void Add(wclBluetoothRadio Radio)
@@ -98,6 +103,16 @@ public sealed partial class wclBluetoothRadios : IDisposable
   }
 
   #region IDisposable Members
+
+    private unsafe void Dispose(bool Disposing)
+    {
+      if(m_pRadios != (wcl_int.CwclBluetoothRadios *)0)
+      {
+        Module1.axe(m_pRadios);
+        Module1.delete((void *)m_pRadios);
+        m_pRadios = (wcl_int.CwclBluetoothRadios *)0;
+      }
+    }
 
     public void Dispose()
     {

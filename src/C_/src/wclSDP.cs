@@ -36,6 +36,15 @@ public sealed partial class wclBluetoothService : IDisposable
 	    bwh();
 	}
 
+  private unsafe void bwh()
+  {
+    if(m_pService != (wcl_int.CwclBluetoothService *)0)
+    {
+      Module1.delete(m_pService);
+      m_pService = (wcl_int.CwclBluetoothService *)0;
+    }
+  }
+
 	public unsafe void Assign(wclBluetoothService Service)
     {
 		if(m_pService == (wcl_int.CwclBluetoothService *)0)

@@ -4,6 +4,11 @@ namespace wcl
 {
 public sealed partial class wclBluetoothServices : IDisposable
 {
+  public unsafe wclBluetoothServices()
+  {
+    m_pServices = (wcl_int.CwclBluetoothServices *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothServices));
+  }
+
 	internal unsafe wcl_int.CwclBluetoothServices *m_pServices;
 
   public unsafe void Add(wclBluetoothService Service)
@@ -95,6 +100,16 @@ public sealed partial class wclBluetoothServices : IDisposable
   }
 
   #region IDisposable Members
+
+    private unsafe void Dispose(bool Disposing)
+    {
+      if(m_pServices != (wcl_int.CwclBluetoothServices *)0)
+      {
+        Clear();
+        Module1.delete((void *)m_pServices);
+        m_pServices = (wcl_int.CwclBluetoothServices *)0;
+      }
+    }
 
     public void Dispose()
     {

@@ -9,6 +9,16 @@ namespace wcl {
     private GCHandle gch_OnDisconnect;
     private GCHandle gch_OnData;
 
+    public wclClient() {
+      unsafe {
+        m_pClient = (wcl_int.CwclClient*)wclMem.malloc((UInt32)sizeof(wcl_int.CwclClient));
+        ClientConnection.InitConnection((wcl_int.CwclCustomClientConnection*)m_pClient);
+        m_pClient->FOnConnect = wclCommon.Pin(ref gch_OnConnect, new wcl_int.wclConnectEvent(DoConnect));
+        m_pClient->FOnDisconnect = wclCommon.Pin(ref gch_OnDisconnect, new wcl_int.wclNotifyEvent(DoDisconnect));
+        m_pClient->FOnData = wclCommon.Pin(ref gch_OnData, new wcl_int.wclDataEvent(DoData));
+      }
+    }
+
     private void DoConnect(int iError) {
       wclConnectEventArgs args = new wclConnectEventArgs();
       args.Error = iError;
@@ -33,6 +43,21 @@ namespace wcl {
     private void Destroy() {
       DebugDispose();
 
+    }
+
+    private void DebugDispose() {
+      unsafe {
+        wcl_int.CwclClient* pClient = m_pClient;
+
+        if (pClient != null) {
+          m_pClient = null;
+          ClientConnection.FreeConnection((wcl_int.CwclCustomClientConnection*)pClient);
+          wclMem.free(pClient);
+          wclCommon.Unpin(ref gch_OnConnect);
+          wclCommon.Unpin(ref gch_OnDisconnect);
+          wclCommon.Unpin(ref gch_OnData);
+        }
+      }
     }
 
     public int Connect() {

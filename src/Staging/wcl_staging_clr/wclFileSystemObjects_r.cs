@@ -4,6 +4,12 @@ namespace wcl {
   public sealed partial class wclFileSystemObjects : IDisposable {
     internal unsafe wcl_int.CwclFileSystemObjects* m_pObjects = null;
 
+    public wclFileSystemObjects() {
+      unsafe {
+        m_pObjects = (wcl_int.CwclFileSystemObjects*)wclMem.malloc((UInt32)sizeof(wcl_int.CwclFileSystemObjects));
+      }
+    }
+
     public void Add(wclFileSystemObject FileSystemObject) {
       unsafe {
         wcl_int.CwclFileSystemObjects* pObjects = m_pObjects;
@@ -96,6 +102,18 @@ namespace wcl {
           wclCommon.wclFileSystemObjectAssign(retValue.m_pObject, pRet);
 
           return retValue;
+        }
+      }
+    }
+
+    private void Dispose(bool disposing) {
+      unsafe {
+        wcl_int.CwclFileSystemObjects* pObjects = m_pObjects;
+
+        if (pObjects != null) {
+          wclCommon.wclFileSystemObjectsClear(pObjects);
+          wclMem.free(pObjects);
+          m_pObjects = null;
         }
       }
     }

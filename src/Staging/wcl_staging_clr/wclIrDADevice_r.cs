@@ -4,8 +4,25 @@ namespace wcl {
   public sealed partial class wclIrDADevice : IDisposable {
     internal unsafe wcl_int.CwclIrDADevice* m_pDevice = null;
 
+    public wclIrDADevice() {
+      unsafe {
+        m_pDevice = wclCommon.wclIrDACreateItem((wcl_int.CwclIrDADevice*)wclMem.malloc((UInt32)sizeof(wcl_int.CwclIrDADevice)));
+      }
+    }
+
     private void Destroy() {
       DebugDispose();
+    }
+
+    private void DebugDispose() {
+      unsafe {
+        wcl_int.CwclIrDADevice* pDevice = m_pDevice;
+
+        if (pDevice != null) {
+          wclMem.free(pDevice);
+          m_pDevice = null;
+        }
+      }
     }
 
     public void Assign(wclIrDADevice Device) {

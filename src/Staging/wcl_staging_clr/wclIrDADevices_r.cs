@@ -4,6 +4,12 @@ namespace wcl {
   public sealed partial class wclIrDADevices : IDisposable {
     internal unsafe wcl_int.CwclIrDADevices* m_pDevices = null;
 
+    public wclIrDADevices() {
+      unsafe {
+        m_pDevices = (wcl_int.CwclIrDADevices*)wclMem.malloc((UInt32)sizeof(wcl_int.CwclIrDADevices));
+      }
+    }
+
     public void Add(wclIrDADevice Device) {
       unsafe {
         wcl_int.CwclIrDADevices* pDevices = m_pDevices;
@@ -97,6 +103,18 @@ namespace wcl {
           wclCommon.wclIrDADeviceAssign(retValue.m_pDevice, pRet);
 
           return retValue;
+        }
+      }
+    }
+
+    private void Dispose(bool disposing) {
+      unsafe {
+        wcl_int.CwclIrDADevices* pDevices = m_pDevices;
+
+        if (pDevices != null) {
+          Clear();
+          wclMem.free(pDevices);
+          m_pDevices = null;
         }
       }
     }

@@ -8,6 +8,15 @@ namespace wcl {
     private GCHandle gch_OnStarted;
     private GCHandle gch_OnComplete;
 
+    public wclIrDADiscovery() {
+      unsafe {
+        m_pDiscovery = (wcl_int.CwclIrDADiscovery*)wclMem.malloc((UInt32)sizeof(wcl_int.CwclIrDADiscovery));
+        m_pDiscovery->m_Task.InProgress = -1;
+        m_pDiscovery->FOnStarted = wclCommon.Pin(ref gch_OnStarted, new wcl_int.wclNotifyEvent(DoStarted));
+        m_pDiscovery->FOnComplete = wclCommon.Pin(ref gch_OnComplete, new wcl_int.wclIrDACompleteEvent(DoComplete));
+      }
+    }
+
     unsafe private void DoComplete(wcl_int.CwclIrDADevices* pDevices) {
       wclIrDACompleteEventArgs args = new wclIrDACompleteEventArgs();
       args.Devices = null;
@@ -28,6 +37,21 @@ namespace wcl {
     private void Destroy() {
       DebugDispose();
 
+    }
+
+    private void DebugDispose() {
+      unsafe {
+        wcl_int.CwclIrDADiscovery* pDiscovery = m_pDiscovery;
+
+        if (pDiscovery != null) {
+          // a running query ends as terminated
+          wclCommon.wclIrDADiscoveryTerminate(pDiscovery);
+          m_pDiscovery = null;
+          wclMem.free(pDiscovery);
+          wclCommon.Unpin(ref gch_OnStarted);
+          wclCommon.Unpin(ref gch_OnComplete);
+        }
+      }
     }
 
     protected override sealed void Dispose(bool disposing) {

@@ -61,4 +61,10 @@ namespace wcl
 		public CwclEOutOfSystemResources() : base()
 		{}
 	}
+
+	public class CwclEOutOfMemory : wcl.CwclException
+	{
+		public CwclEOutOfMemory() : base()
+		{}
+	}
 }

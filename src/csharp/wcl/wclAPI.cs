@@ -12,6 +12,14 @@ namespace wcl
 		private	GCHandle gch_AfterUnload;
 		private	GCHandle gch_OnChanged;
 
+		public unsafe wclAPI()
+		{
+			m_pAPI = (wcl_int.CwclAPI*)Module1.@new((uint)sizeof(wcl_int.CwclAPI));
+			m_pAPI->FAfterLoad = wclCommon.Pin(ref gch_AfterLoad, new wcl_int.wclNotifyEvent(DoAfterLoad));
+			m_pAPI->FAfterUnload = wclCommon.Pin(ref gch_AfterUnload, new wcl_int.wclNotifyEvent(DoAfterUnload));
+			m_pAPI->FOnChanged = wclCommon.Pin(ref gch_OnChanged, new wcl_int.wclNotifyEvent(DoOnChanged));
+		}
+
 		private unsafe void DoAfterLoad()
 		{
 			raise_AfterLoad(this, System.EventArgs.Empty);
@@ -30,6 +38,20 @@ namespace wcl
 		private unsafe void releasePins()
 		{
 			doReleasePins();
+		}
+
+		private unsafe void doReleasePins()
+		{
+			wcl_int.CwclAPI* pAPI = m_pAPI;
+			if(pAPI == null)
+				return;
+			// a loaded API is unloaded
+			pAPI->Unload();
+			m_pAPI = null;
+			Module1.delete(pAPI);
+			wclCommon.Unpin(ref gch_AfterLoad);
+			wclCommon.Unpin(ref gch_AfterUnload);
+			wclCommon.Unpin(ref gch_OnChanged);
 		}
 
 		public unsafe int Load()
