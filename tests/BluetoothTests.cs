@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Threading;
 using wcl.Stubs;
 using Xunit;
@@ -15,14 +13,14 @@ namespace wcl.Tests
       return new wclBluetoothRadio { API = API };
     }
 
-    // Runs a discovery of Timeout seconds to its end and returns what it completed with.
-    private static wclBluetoothDiscoveryCompleteEventArgs Discover(wclBluetoothDiscovery Discovery, wclBluetoothRadio Radio, byte Timeout = 0)
+    // Runs a discovery of no length to its end and returns what it completed with.
+    private static wclBluetoothDiscoveryCompleteEventArgs Discover(wclBluetoothDiscovery Discovery, wclBluetoothRadio Radio)
     {
       wclBluetoothDiscoveryCompleteEventArgs Result = null;
       using ManualResetEventSlim Done = new ManualResetEventSlim();
       wclBluetoothDiscoveryCompleteEventHandler OnComplete = (s, e) => { Result = e; Done.Set(); };
       Discovery.OnDiscoveryComplete += OnComplete;
-      Assert.Equal(wclErrors.WCL_E_SUCCESS, Discovery.Discovery(Radio, Timeout));
+      Assert.Equal(wclErrors.WCL_E_SUCCESS, Discovery.Discovery(Radio, 0));
       Assert.True(Done.Wait(Wait));
       Discovery.OnDiscoveryComplete -= OnComplete;
       return Result;
@@ -114,17 +112,15 @@ namespace wcl.Tests
       using wclBluetoothDiscovery Discovery = new wclBluetoothDiscovery();
       wclBluetoothAPI Started = baToshiba;
       bool ActiveWhenComplete = true;
-      Discovery.OnDiscoveryStarted += (s, e) => Started = e.Radio.API;
-      Discovery.OnDiscoveryComplete += (s, e) => ActiveWhenComplete = Discovery.Active;
-
       wclBluetoothDiscoveryCompleteEventArgs Complete = null;
-      Thread Waiter = new Thread(() => Complete = Discover(Discovery, Radio(baMicrosoft), 1));
-      Waiter.Start();
-      Thread.Sleep(300);
+      using ManualResetEventSlim Done = new ManualResetEventSlim();
+      Discovery.OnDiscoveryStarted += (s, e) => Started = e.Radio.API;
+      Discovery.OnDiscoveryComplete += (s, e) => { ActiveWhenComplete = Discovery.Active; Complete = e; Done.Set(); };
+
+      Assert.Equal(wclErrors.WCL_E_SUCCESS, Discovery.Discovery(Radio(baMicrosoft), 1));
       Assert.True(Discovery.Active);
       Assert.Equal(baMicrosoft, Started);
-      Waiter.Join();
-
+      Assert.True(Done.Wait(Wait));
       Assert.False(ActiveWhenComplete || Discovery.Active);
       Assert.Equal(baMicrosoft, Complete.Radio.API);
       Assert.Equal(2u, Complete.Devices.Count);
