@@ -69,6 +69,23 @@ namespace wcl.Tests
     }
 
     [Fact]
+    public void A_completed_Get_reaches_OnOBEXGetComplete()
+    {
+      foreach (Component c in new Component[] { new wclOPPClient(), new wclFTPClient() })
+      {
+        wclOBEXGetCompleteEventArgs Args = null;
+        c.GetType().GetEvent("OnOBEXGetComplete").AddEventHandler(c, new wclOBEXGetCompleteEventHandler((s, e) => Args = e));
+        // The handler that the native client holds, as the core calls it when a Get completes.
+        GCHandle Handle = (GCHandle)c.GetType().GetField("gch_OnOBEXGetComplete", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+        Assert.True(Handle.IsAllocated);
+        ((Delegate)Handle.Target).DynamicInvoke(wclErrors.WCL_E_TRANSPORT_NOT_AVAILABLE, null);
+        Assert.Equal(wclErrors.WCL_E_TRANSPORT_NOT_AVAILABLE, Args.Error);
+        Assert.Null(Args.Stream);
+        c.Dispose();
+      }
+    }
+
+    [Fact]
     public void A_disposed_client_refuses_its_members()
     {
       wclClient c = new wclClient();
@@ -106,7 +123,7 @@ namespace wcl.Tests
       foreach (Component c in Components)
       {
         FieldInfo[] Handles = c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(h => h.FieldType == typeof(GCHandle)).ToArray();
-        Assert.Contains(Handles, h => ((GCHandle)h.GetValue(c)).IsAllocated);
+        Assert.All(Handles, h => Assert.True(((GCHandle)h.GetValue(c)).IsAllocated, h.Name));
         c.Dispose();
         Assert.DoesNotContain(Handles, h => ((GCHandle)h.GetValue(c)).IsAllocated);
       }

@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.VisualC;
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Reflection;
 using wcl.wcl_int;
 using System.Runtime.InteropServices;
@@ -37,6 +38,7 @@ namespace wcl
             Temp->FOnOBEXDisconnect = wclCommon.Pin(ref gch_OnOBEXDisconnect, new wclNotifyEvent(DoOBEXDisconnect));
             Temp->FOnOBEXPutComplete = wclCommon.Pin(ref gch_OnOBEXPutComplete, new wclConnectEvent(DoOBEXPutComplete));
             Temp->FOnOBEXProgress = wclCommon.Pin(ref gch_OnOBEXProgress, new wclOBEXProgressEvent(DoOBEXProgress));
+            Temp->FOnOBEXGetComplete = wclCommon.Pin(ref gch_OnOBEXGetComplete, new wclOBEXGetCompleteEvent(DoOBEXGetComplete));
         }
 
         /// <summary>
@@ -97,6 +99,25 @@ namespace wcl
         }
 
         /// <summary>
+        /// Handler method for event - OnOBEXGetComplete
+        /// </summary>
+        private unsafe void DoOBEXGetComplete(int iError, CwclStream* pStream)
+        {
+            wclOBEXGetCompleteEventArgs e = new wclOBEXGetCompleteEventArgs();
+            e.Error = iError;
+            // Copies pStream to Stream.
+            if (pStream == null)
+            {
+                e.Stream = null;
+            }
+            else
+            {
+                e.Stream = new MemoryStream(new ReadOnlySpan<byte>(pStream->Data.m_pData, pStream->Data.m_nSize).ToArray());
+            }
+            raise_OnOBEXGetComplete(this, e);
+        }
+
+        /// <summary>
         /// Deletes unmanaged objects.
         /// </summary>
         private void Delete()
@@ -123,6 +144,7 @@ namespace wcl
             wclCommon.Unpin(ref gch_OnOBEXDisconnect);
             wclCommon.Unpin(ref gch_OnOBEXPutComplete);
             wclCommon.Unpin(ref gch_OnOBEXProgress);
+            wclCommon.Unpin(ref gch_OnOBEXGetComplete);
         }
 
         /// <summary>
@@ -532,6 +554,7 @@ namespace wcl
             Temp->FOnOBEXDisconnect = wclCommon.Pin(ref gch_OnOBEXDisconnect, new wclNotifyEvent(DoOBEXDisconnect));
             Temp->FOnOBEXPutComplete = wclCommon.Pin(ref gch_OnOBEXPutComplete, new wclConnectEvent(DoOBEXPutComplete));
             Temp->FOnOBEXProgress = wclCommon.Pin(ref gch_OnOBEXProgress, new wclOBEXProgressEvent(DoOBEXProgress));
+            Temp->FOnOBEXGetComplete = wclCommon.Pin(ref gch_OnOBEXGetComplete, new wclOBEXGetCompleteEvent(DoOBEXGetComplete));
             CwclFTPClient* Client = m_pClient;
             Client->FOnOBEXDeleteComplete = wclCommon.Pin(ref gch_OnOBEXDeleteComplete, new wclConnectEvent(DoOBEXDeleteComplete));
             Client->FOnOBEXDirComplete = wclCommon.Pin(ref gch_OnOBEXDirComplete, new wclOBEXDirCompleteEvent(DoOBEXDirComplete));
@@ -594,6 +617,25 @@ namespace wcl
             e.Position = dwPosition;
             e.Size = dwSize;
             raise_OnOBEXProgress(this, e);
+        }
+
+        /// <summary>
+        /// Handler method for event - OnOBEXGetComplete
+        /// </summary>
+        private unsafe void DoOBEXGetComplete(int iError, CwclStream* pStream)
+        {
+            wclOBEXGetCompleteEventArgs e = new wclOBEXGetCompleteEventArgs();
+            e.Error = iError;
+            // Copies pStream to Stream.
+            if (pStream == null)
+            {
+                e.Stream = null;
+            }
+            else
+            {
+                e.Stream = new MemoryStream(new ReadOnlySpan<byte>(pStream->Data.m_pData, pStream->Data.m_nSize).ToArray());
+            }
+            raise_OnOBEXGetComplete(this, e);
         }
 
         /// <summary>
@@ -678,6 +720,7 @@ namespace wcl
             wclCommon.Unpin(ref gch_OnOBEXDisconnect);
             wclCommon.Unpin(ref gch_OnOBEXPutComplete);
             wclCommon.Unpin(ref gch_OnOBEXProgress);
+            wclCommon.Unpin(ref gch_OnOBEXGetComplete);
         }
 
         /// <summary>

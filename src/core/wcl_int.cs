@@ -252,9 +252,11 @@ namespace wcl.wcl_int
     public int Count;
   }
 
-  // The data of a completed OBEX Get: no Get completes here (see ClientOBEX), so it holds nothing.
+  // The data of a completed OBEX Get, handed to the client's FOnOBEXGetComplete. No Get completes
+  // here (see ClientOBEX).
   internal struct CwclStream
   {
+    public ATL.TAtlArray<byte> Data;
   }
 
   internal struct CwclBuffers
@@ -327,6 +329,7 @@ namespace wcl.wcl_int
     [FieldOffset(176)] public int OBEXOperation;
     [FieldOffset(184)] public IntPtr FOnOBEXPutComplete;
     [FieldOffset(192)] public IntPtr FOnOBEXProgress;
+    [FieldOffset(200)] public IntPtr FOnOBEXGetComplete;
   }
 
   // The OPP and FTP clients start with their CwclCustomOBEXClient.
