@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.VisualC, a .NET Framework assembly that .NET does not ship: the two attributes
-// that the C++/CLI compiler set on native types (struct ev in src/7.x/wcl.cs). They mark, and do nothing.
+// that the C++/CLI compiler set on native types (struct ev in src/wcl.cs). They mark, and do nothing.
 using System;
 
 namespace Microsoft.VisualC

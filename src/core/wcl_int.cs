@@ -302,7 +302,7 @@ namespace wcl.wcl_int
   {
   }
 
-  // The Int32 values sit where src/7.x/wcl.cs reads them: ConnectTimeout +116, State +128, Transport +132.
+  // The Int32 values sit where src/wcl.cs reads them: ConnectTimeout +116, State +128, Transport +132.
   [StructLayout(LayoutKind.Explicit, Size = 144)]
   internal unsafe struct CwclClient
   {
