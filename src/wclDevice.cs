@@ -21,7 +21,7 @@ public sealed class wclBluetoothDevice : IDisposable
 	     if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
           pDevice = p;
-          Module1.btb((ATL.ap*)pDevice);
+          Module1.FreeHead((ATL.Head*)pDevice);
             Module1.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 			}
@@ -34,7 +34,7 @@ public sealed class wclBluetoothDevice : IDisposable
 	     if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
           pDevice = p;
-          Module1.btb((ATL.ap*)pDevice);
+          Module1.FreeHead((ATL.Head*)pDevice);
             Module1.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 			}
@@ -49,7 +49,7 @@ public sealed class wclBluetoothDevice : IDisposable
     if(Radio == null)
       throw new CwclEInvalidArgument();
 
-    return Module1.aze(pThis, Radio.m_pRadio);
+    return Module1.DeviceUnpair(pThis, Radio.m_pRadio);
   }
 
   protected unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
@@ -61,7 +61,7 @@ public sealed class wclBluetoothDevice : IDisposable
 		if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
 	          pDevice = p;
-              Module1.azo(pDevice);
+              Module1.DeviceFree(pDevice);
             Module1.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 		}

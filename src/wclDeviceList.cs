@@ -20,7 +20,7 @@ namespace wcl
       if(Devices == null)
         throw new CwclEInvalidArgument();
 
-      Module1.azk(pThis, Devices.m_pDevices);
+      Module1.DevicesAssign(pThis, Devices.m_pDevices);
     }
 
   	public unsafe void Clear()
@@ -32,7 +32,7 @@ namespace wcl
       {
         for(; ; )
         {
-          Module1.azn(pThis, 0);
+          Module1.DevicesDelete(pThis, 0);
           if(pThis->m_iCount == 0) break;
         }
       }
@@ -44,7 +44,7 @@ namespace wcl
       if(pThis == (wcl_int.CwclBluetoothDevices *)0)
         throw new System.ObjectDisposedException(ToString());
 
-      Module1.azn(pThis, (int)Index);
+      Module1.DevicesDelete(pThis, (int)Index);
   	}
 
     public unsafe uint Count

@@ -59,13 +59,13 @@ namespace wcl
     if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-    int iResult = Module1.awf(pThis);
+    int iResult = Module1.RadioCheck(pThis);
     if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
 
     switch(pThis->m_eAPI)
     {
       case wclRadioAPIs.wclraaDefault: return 4;
-	  case wclRadioAPIs.wclraaNative: return Module1.awv(pThis, Value);
+	  case wclRadioAPIs.wclraaNative: return Module1.RadioSetConnectable(pThis, Value);
 	  case wclRadioAPIs.wclraaMicrosoft: return 4;
       case wclRadioAPIs.wclraaBTH: return 4;
     }
@@ -78,13 +78,13 @@ namespace wcl
     if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-    int iResult = Module1.awf(pThis);
+    int iResult = Module1.RadioCheck(pThis);
     if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
 
     switch(pThis->m_eAPI)
     {
       case wclRadioAPIs.wclraaDefault: return 4;
-	  case wclRadioAPIs.wclraaNative: return Module1.aww(pThis, Value);
+	  case wclRadioAPIs.wclraaNative: return Module1.RadioSetDiscoverable(pThis, Value);
 	  case wclRadioAPIs.wclraaMicrosoft: return 4;
       case wclRadioAPIs.wclraaBTH: return 4;
     }

@@ -35,7 +35,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       p->m_eAPI = pR->m_eAPI;
     }
 
-    if(Module1.axc(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
+    if(Module1.RadiosAdd(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
     {
       Module1.delete((void *)p);
       throw new CwclEOutOfMemory();
@@ -54,7 +54,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
     {
       pDest = p;
       pSource = Radios.m_pRadios;
-      Module1.axd(pDest, pSource);
+      Module1.RadiosAssign(pDest, pSource);
     }
   }
 
@@ -63,7 +63,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
     if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
       throw new System.ObjectDisposedException(ToString());
 
-    Module1.axe(m_pRadios);
+    Module1.RadiosClear(m_pRadios);
   }
 
 	public unsafe void Delete(uint Index)
@@ -71,7 +71,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 	    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
 	    	throw new System.ObjectDisposedException(ToString());
 
-      Module1.axg(m_pRadios, (int)Index);
+      Module1.RadiosDelete(m_pRadios, (int)Index);
 	}
 
   public unsafe uint Count
@@ -91,7 +91,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       wclBluetoothRadio Radio;
       if(pThis == (wcl_int.CwclBluetoothRadios *)0)
         throw new System.ObjectDisposedException(ToString());
-      p = Module1.axi(pThis, (int)Index);
+      p = Module1.RadiosItem(pThis, (int)Index);
       Radio = new wclBluetoothRadio();
       pDest = Radio.m_pRadio;
       if(pDest != p)
@@ -108,7 +108,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
     {
       if(m_pRadios != (wcl_int.CwclBluetoothRadios *)0)
       {
-        Module1.axe(m_pRadios);
+        Module1.RadiosClear(m_pRadios);
         Module1.delete((void *)m_pRadios);
         m_pRadios = (wcl_int.CwclBluetoothRadios *)0;
       }

@@ -15,7 +15,7 @@ public sealed partial class wclBluetoothService : IDisposable
             {
                 if (m_pService != null)
                 {
-                    m_pService = Module1.axq(m_pService);
+                    m_pService = Module1.ServiceInit(m_pService);
                 }
                 else
                 {
@@ -33,10 +33,10 @@ public sealed partial class wclBluetoothService : IDisposable
 
   private void ReleaseService()
     {
-	    bwh();
+	    FreeService();
 	}
 
-  private unsafe void bwh()
+  private unsafe void FreeService()
   {
     if(m_pService != (wcl_int.CwclBluetoothService *)0)
     {
@@ -53,7 +53,7 @@ public sealed partial class wclBluetoothService : IDisposable
 		if(Service == null)
 			throw new CwclEInvalidArgument();
 
-		Module1.axp(m_pService, Service.m_pService);
+		Module1.ServiceAssign(m_pService, Service.m_pService);
     }
 
   public unsafe byte Channel
@@ -93,11 +93,11 @@ public sealed partial class wclBluetoothService : IDisposable
   {
     if(Disposing)
     {
-	   bwh();
+	   FreeService();
    }
    else
    {
-     bwh();
+     FreeService();
    }
   }
 

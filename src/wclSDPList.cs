@@ -23,7 +23,7 @@ public sealed partial class wclBluetoothServices : IDisposable
     try
     {
       if(pMemory != (wcl_int.CwclBluetoothService *)0)
-        pService = Module1.axq(pMemory);
+        pService = Module1.ServiceInit(pMemory);
       else
         pService = (wcl_int.CwclBluetoothService *)0;
     }
@@ -33,13 +33,13 @@ public sealed partial class wclBluetoothServices : IDisposable
       throw;
     }
 
-    if(Module1.axp(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
+    if(Module1.ServiceAssign(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
     {
       Module1.delete((void *)pService);
       throw new CwclEOutOfMemory();
     }
 
-    if(Module1.axs(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
+    if(Module1.ServicesAdd(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
     {
       Module1.delete((void *)pService);
       throw new CwclEOutOfMemory();
@@ -53,7 +53,7 @@ public sealed partial class wclBluetoothServices : IDisposable
     if(Services == null)
       throw new CwclEInvalidArgument();
 
-    Module1.axt(m_pServices, Services.m_pServices);
+    Module1.ServicesAssign(m_pServices, Services.m_pServices);
   }
 
 	public unsafe void Clear()
@@ -65,7 +65,7 @@ public sealed partial class wclBluetoothServices : IDisposable
       {
         for(; ; )
         {
-          Module1.axx(pThis, 0);
+          Module1.ServicesDelete(pThis, 0);
           if(pThis->m_iCount == 0) break;
         }
       }
@@ -76,7 +76,7 @@ public sealed partial class wclBluetoothServices : IDisposable
     wcl_int.CwclBluetoothServices *pThis = m_pServices;
       if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
 
-      Module1.axx(pThis, (int)Index);
+      Module1.ServicesDelete(pThis, (int)Index);
 	}
 
   public unsafe uint Count
@@ -93,9 +93,9 @@ public sealed partial class wclBluetoothServices : IDisposable
 	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
     if(pThis == (wcl_int.CwclBluetoothServices *)0)
       throw new System.ObjectDisposedException(ToString());
-    wcl_int.CwclBluetoothService *p = Module1.axz(pThis, (int)Index);
+    wcl_int.CwclBluetoothService *p = Module1.ServicesItem(pThis, (int)Index);
     wclBluetoothService Service = new wclBluetoothService();
-    Module1.axp(Service.m_pService, p);
+    Module1.ServiceAssign(Service.m_pService, p);
     return Service;}
   }
 

@@ -4,7 +4,7 @@ namespace wcl
     {
         public unsafe wclSerialDevice()
         {
-            m_pDevice = Module1.bnz((wcl_int.CwclSerialDevice*)Module1.@new(12u));
+            m_pDevice = Module1.SerialDeviceInit((wcl_int.CwclSerialDevice*)Module1.@new(12u));
         }
         internal unsafe wcl_int.CwclSerialDevice* m_pDevice;
         private unsafe void ReleaseDevice()
@@ -12,7 +12,7 @@ namespace wcl
             var pDevice = m_pDevice;
             if (pDevice != null)
             {
-                Module1.btb((ATL.ap*)pDevice);
+                Module1.FreeHead((ATL.Head*)pDevice);
                 Module1.delete((void*)pDevice);
                 m_pDevice = null;
             }
@@ -22,7 +22,7 @@ namespace wcl
             var pDevice = m_pDevice;
             if (pDevice != null)
             {
-                Module1.btb((ATL.ap*)pDevice);
+                Module1.FreeHead((ATL.Head*)pDevice);
                 Module1.delete((void*)pDevice);
                 m_pDevice = null;
             }
@@ -38,7 +38,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            Module1.bny(pDevice, Device.m_pDevice);
+            Module1.SerialDeviceAssign(pDevice, Device.m_pDevice);
         }
         public unsafe bool Modem
         {
@@ -72,7 +72,7 @@ namespace wcl
                 var pDevice = m_pDevice;
                 if (pDevice != null)
                 {
-                    Module1.bof(pDevice);
+                    Module1.SerialDeviceFree(pDevice);
                     Module1.delete((void*)pDevice);
                     m_pDevice = null;
                 }
@@ -109,15 +109,15 @@ namespace wcl
             wcl_int.CwclSerialDevice* pDevice;
             try
             {
-                pDevice = pMemory != null ? Module1.bnz(pMemory) : null;
+                pDevice = pMemory != null ? Module1.SerialDeviceInit(pMemory) : null;
             }
             catch
             {
                 Module1.delete((void*)pMemory);
                 throw;
             }
-            Module1.bny(pDevice, Device.m_pDevice);
-            Module1.bob(m_pDevices, pDevice);
+            Module1.SerialDeviceAssign(pDevice, Device.m_pDevice);
+            Module1.SerialDevicesAdd(m_pDevices, pDevice);
         }
         public unsafe void Assign(wclSerialDevices Devices)
         {
@@ -130,7 +130,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            Module1.boc(pDevices, Devices.m_pDevices);
+            Module1.SerialDevicesAssign(pDevices, Devices.m_pDevices);
         }
         public unsafe void Clear()
         {
@@ -144,7 +144,7 @@ namespace wcl
             {
                 do
                 {
-                    Module1.boe(pList, 0);
+                    Module1.SerialDevicesDelete(pList, 0);
                 }
                 while (*((int*) ((byte*)pList + 16)) > 0);
             }
@@ -156,7 +156,7 @@ namespace wcl
             {
                 throw new System.ObjectDisposedException(ToString());
             }
-            Module1.boe(pDevices, (int) Index);
+            Module1.SerialDevicesDelete(pDevices, (int) Index);
         }
         public unsafe uint Count
         {
@@ -181,7 +181,7 @@ namespace wcl
                 }
                 wcl_int.CwclSerialDevice* p = Module1.SerialDevicesItem(pDevices, (int) Index);
                 wclSerialDevice Device = new wclSerialDevice();
-                Module1.bny(Device.m_pDevice, p);
+                Module1.SerialDeviceAssign(Device.m_pDevice, p);
                 return Device;
             }
         }
@@ -231,7 +231,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            return Module1.boi(pDiscovery, Devices.m_pDevices);
+            return Module1.wclSerialDiscovery_EnumDevices(pDiscovery, Devices.m_pDevices);
         }
         protected sealed override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool c)
         {

@@ -19,7 +19,7 @@ namespace wcl
     }
 
     // Releases the head of a device.
-    internal static void btb(ATL.ap* pHead)
+    internal static void FreeHead(ATL.Head* pHead)
     {
       pHead->m_iHead = 0;
     }
@@ -33,33 +33,33 @@ namespace wcl
       return pRadio;
     }
 
-    internal static int axc(CwclBluetoothRadios* pRadios, CwclBluetoothRadio* pRadio)
+    internal static int RadiosAdd(CwclBluetoothRadios* pRadios, CwclBluetoothRadio* pRadio)
     {
       return CwclList.Add(pRadios, pRadio);
     }
 
-    internal static void axd(CwclBluetoothRadios* pDest, CwclBluetoothRadios* pSource)
+    internal static void RadiosAssign(CwclBluetoothRadios* pDest, CwclBluetoothRadios* pSource)
     {
       CwclList.Assign(pDest, pSource, &RadioCopy, &delete);
     }
 
-    internal static void axe(CwclBluetoothRadios* pRadios)
+    internal static void RadiosClear(CwclBluetoothRadios* pRadios)
     {
       CwclList.Clear(pRadios, &delete);
     }
 
-    internal static void axg(CwclBluetoothRadios* pRadios, int Index)
+    internal static void RadiosDelete(CwclBluetoothRadios* pRadios, int Index)
     {
       CwclList.Delete(pRadios, Index, &delete);
     }
 
-    internal static CwclBluetoothRadio* axi(CwclBluetoothRadios* pRadios, int Index)
+    internal static CwclBluetoothRadio* RadiosItem(CwclBluetoothRadios* pRadios, int Index)
     {
       return (CwclBluetoothRadio*)CwclList.Item(pRadios, Index);
     }
 
     // Is the radio usable: an API loaded, and the radio's stack installed.
-    internal static int awf(CwclBluetoothRadio* pRadio)
+    internal static int RadioCheck(CwclBluetoothRadio* pRadio)
     {
       if (!CwclAPI.Loaded)
         return wclErrors.WCL_E_API_NOT_LOADED;
@@ -68,13 +68,13 @@ namespace wcl
       return wclErrors.WCL_E_SUCCESS;
     }
 
-    internal static int awv(CwclBluetoothRadio* pRadio, bool Value)
+    internal static int RadioSetConnectable(CwclBluetoothRadio* pRadio, bool Value)
     {
       Host.SetConnectable((wclBluetoothAPI)pRadio->m_eAPI, Value);
       return wclErrors.WCL_E_SUCCESS;
     }
 
-    internal static int aww(CwclBluetoothRadio* pRadio, bool Value)
+    internal static int RadioSetDiscoverable(CwclBluetoothRadio* pRadio, bool Value)
     {
       Host.SetDiscoverable((wclBluetoothAPI)pRadio->m_eAPI, Value);
       return wclErrors.WCL_E_SUCCESS;
@@ -89,25 +89,25 @@ namespace wcl
       return pDevice;
     }
 
-    private static void DeviceFree(void* p)
+    private static void DeviceDelete(void* p)
     {
-      azo((CwclBluetoothDevice*)p);
+      DeviceFree((CwclBluetoothDevice*)p);
       delete(p);
     }
 
-    internal static void azk(CwclBluetoothDevices* pDest, CwclBluetoothDevices* pSource)
+    internal static void DevicesAssign(CwclBluetoothDevices* pDest, CwclBluetoothDevices* pSource)
     {
-      CwclList.Assign(pDest, pSource, &DeviceCopy, &DeviceFree);
+      CwclList.Assign(pDest, pSource, &DeviceCopy, &DeviceDelete);
     }
 
     internal static void DevicesCopy(CwclBluetoothDevices* pDest, CwclBluetoothDevices* pSource)
     {
-      azk(pDest, pSource);
+      DevicesAssign(pDest, pSource);
     }
 
-    internal static void azn(CwclBluetoothDevices* pDevices, int Index)
+    internal static void DevicesDelete(CwclBluetoothDevices* pDevices, int Index)
     {
-      CwclList.Delete(pDevices, Index, &DeviceFree);
+      CwclList.Delete(pDevices, Index, &DeviceDelete);
     }
 
     internal static CwclBluetoothDevice* DevicesItem(CwclBluetoothDevices* pDevices, int Index)
@@ -115,14 +115,14 @@ namespace wcl
       return (CwclBluetoothDevice*)CwclList.Item(pDevices, Index);
     }
 
-    internal static void azo(CwclBluetoothDevice* pDevice)
+    internal static void DeviceFree(CwclBluetoothDevice* pDevice)
     {
-      btb(&pDevice->m_Head);
+      FreeHead(&pDevice->m_Head);
     }
 
-    internal static int aze(CwclBluetoothDevice* pDevice, CwclBluetoothRadio* pRadio)
+    internal static int DeviceUnpair(CwclBluetoothDevice* pDevice, CwclBluetoothRadio* pRadio)
     {
-      int iResult = awf(pRadio);
+      int iResult = RadioCheck(pRadio);
       if (iResult != wclErrors.WCL_E_SUCCESS)
         return iResult;
       return Host.Unpair(pDevice->m_iAddress) ? wclErrors.WCL_E_SUCCESS : wclErrors.WCL_E_DEVICE_NOT_PAIRED;
@@ -130,14 +130,14 @@ namespace wcl
 
     // Services.
 
-    internal static CwclBluetoothService* axq(CwclBluetoothService* pService)
+    internal static CwclBluetoothService* ServiceInit(CwclBluetoothService* pService)
     {
       pService->m_iChannel = 0;
       pService->m_iHandle = 0;
       return pService;
     }
 
-    internal static int axp(CwclBluetoothService* pDest, CwclBluetoothService* pSource)
+    internal static int ServiceAssign(CwclBluetoothService* pDest, CwclBluetoothService* pSource)
     {
       *pDest = *pSource;
       return wclErrors.WCL_E_SUCCESS;
@@ -145,76 +145,76 @@ namespace wcl
 
     private static void* ServiceCopy(void* p)
     {
-      CwclBluetoothService* pService = axq((CwclBluetoothService*)@new(32));
-      axp(pService, (CwclBluetoothService*)p);
+      CwclBluetoothService* pService = ServiceInit((CwclBluetoothService*)@new(32));
+      ServiceAssign(pService, (CwclBluetoothService*)p);
       return pService;
     }
 
-    internal static int axs(CwclBluetoothServices* pServices, CwclBluetoothService* pService)
+    internal static int ServicesAdd(CwclBluetoothServices* pServices, CwclBluetoothService* pService)
     {
       return CwclList.Add(pServices, pService);
     }
 
-    internal static void axt(CwclBluetoothServices* pDest, CwclBluetoothServices* pSource)
+    internal static void ServicesAssign(CwclBluetoothServices* pDest, CwclBluetoothServices* pSource)
     {
       CwclList.Assign(pDest, pSource, &ServiceCopy, &delete);
     }
 
-    internal static void axx(CwclBluetoothServices* pServices, int Index)
+    internal static void ServicesDelete(CwclBluetoothServices* pServices, int Index)
     {
       CwclList.Delete(pServices, Index, &delete);
     }
 
-    internal static CwclBluetoothService* axz(CwclBluetoothServices* pServices, int Index)
+    internal static CwclBluetoothService* ServicesItem(CwclBluetoothServices* pServices, int Index)
     {
       return (CwclBluetoothService*)CwclList.Item(pServices, Index);
     }
 
     // Serial devices.
 
-    internal static CwclSerialDevice* bnz(CwclSerialDevice* pDevice)
+    internal static CwclSerialDevice* SerialDeviceInit(CwclSerialDevice* pDevice)
     {
       pDevice->m_bModem = 0;
       pDevice->m_iPort = 0;
       return pDevice;
     }
 
-    internal static void bny(CwclSerialDevice* pDest, CwclSerialDevice* pSource)
+    internal static void SerialDeviceAssign(CwclSerialDevice* pDest, CwclSerialDevice* pSource)
     {
       *pDest = *pSource;
     }
 
-    internal static void bof(CwclSerialDevice* pDevice)
+    internal static void SerialDeviceFree(CwclSerialDevice* pDevice)
     {
-      btb(&pDevice->m_Head);
+      FreeHead(&pDevice->m_Head);
     }
 
     private static void* SerialDeviceCopy(void* p)
     {
-      CwclSerialDevice* pDevice = bnz((CwclSerialDevice*)@new(12u));
-      bny(pDevice, (CwclSerialDevice*)p);
+      CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new(12u));
+      SerialDeviceAssign(pDevice, (CwclSerialDevice*)p);
       return pDevice;
     }
 
-    private static void SerialDeviceFree(void* p)
+    private static void SerialDeviceDelete(void* p)
     {
-      bof((CwclSerialDevice*)p);
+      SerialDeviceFree((CwclSerialDevice*)p);
       delete(p);
     }
 
-    internal static int bob(CwclSerialDevices* pDevices, CwclSerialDevice* pDevice)
+    internal static int SerialDevicesAdd(CwclSerialDevices* pDevices, CwclSerialDevice* pDevice)
     {
       return CwclList.Add(pDevices, pDevice);
     }
 
-    internal static void boc(CwclSerialDevices* pDest, CwclSerialDevices* pSource)
+    internal static void SerialDevicesAssign(CwclSerialDevices* pDest, CwclSerialDevices* pSource)
     {
-      CwclList.Assign(pDest, pSource, &SerialDeviceCopy, &SerialDeviceFree);
+      CwclList.Assign(pDest, pSource, &SerialDeviceCopy, &SerialDeviceDelete);
     }
 
-    internal static void boe(CwclSerialDevices* pDevices, int Index)
+    internal static void SerialDevicesDelete(CwclSerialDevices* pDevices, int Index)
     {
-      CwclList.Delete(pDevices, Index, &SerialDeviceFree);
+      CwclList.Delete(pDevices, Index, &SerialDeviceDelete);
     }
 
     internal static CwclSerialDevice* SerialDevicesItem(CwclSerialDevices* pDevices, int Index)
@@ -223,18 +223,18 @@ namespace wcl
     }
 
     // Fills Devices with the host's serial ports.
-    internal static int boi(CwclSerialDiscovery* pDiscovery, CwclSerialDevices* pDevices)
+    internal static int wclSerialDiscovery_EnumDevices(CwclSerialDiscovery* pDiscovery, CwclSerialDevices* pDevices)
     {
-      CwclList.Clear(pDevices, &SerialDeviceFree);
+      CwclList.Clear(pDevices, &SerialDeviceDelete);
       foreach (KeyValuePair<uint, bool> Port in Host.SerialPorts())
       {
-        CwclSerialDevice* pDevice = bnz((CwclSerialDevice*)@new(12u));
+        CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new(12u));
         pDevice->m_iPort = (int)Port.Key;
         pDevice->m_bModem = Port.Value ? (byte)1 : (byte)0;
-        int iResult = bob(pDevices, pDevice);
+        int iResult = SerialDevicesAdd(pDevices, pDevice);
         if (iResult != wclErrors.WCL_E_SUCCESS)
         {
-          SerialDeviceFree(pDevice);
+          SerialDeviceDelete(pDevice);
           return iResult;
         }
       }
@@ -248,12 +248,12 @@ namespace wcl
     {
       if (!CwclAPI.Loaded)
         return wclErrors.WCL_E_API_NOT_LOADED;
-      axe(pRadios);
+      RadiosClear(pRadios);
       foreach (wclBluetoothAPI API in Host.Stacks())
       {
         CwclBluetoothRadio* pRadio = (CwclBluetoothRadio*)@new(4);
         pRadio->m_eAPI = (wclRadioAPIs)(int)API;
-        int iResult = axc(pRadios, pRadio);
+        int iResult = RadiosAdd(pRadios, pRadio);
         if (iResult != wclErrors.WCL_E_SUCCESS)
         {
           delete(pRadio);
@@ -266,7 +266,7 @@ namespace wcl
     // Starts an inquiry of Timeout seconds on Radio.
     internal static int wclBluetoothDiscovery_Discovery(CwclBluetoothDiscovery* pDiscovery, CwclBluetoothRadio* pRadio, byte Timeout)
     {
-      int iResult = awf(pRadio);
+      int iResult = RadioCheck(pRadio);
       if (iResult != wclErrors.WCL_E_SUCCESS)
         return iResult;
       lock (wclInquiry.Sync)
@@ -319,7 +319,7 @@ namespace wcl
       }
       finally
       {
-        CwclList.Clear(&Devices, &DeviceFree);
+        CwclList.Clear(&Devices, &DeviceDelete);
       }
     }
   }

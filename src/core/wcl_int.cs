@@ -157,7 +157,7 @@ namespace wcl.wcl_int
 
   internal struct CwclBluetoothDevice
   {
-    public ATL.ap m_Head;
+    public ATL.Head m_Head;
     public long m_iAddress;
   }
 
@@ -194,7 +194,7 @@ namespace wcl.wcl_int
   // 12 bytes: the head, Modem at +4, Port at +8.
   internal struct CwclSerialDevice
   {
-    public ATL.ap m_Head;
+    public ATL.Head m_Head;
     public byte m_bModem;
     public int m_iPort;
   }
