@@ -29,7 +29,7 @@ namespace wcl
         /// </summary>
         public unsafe wclOPPClient()
         {
-            m_pClient = (CwclOPPClient*)Module1.@new((UInt32)sizeof(CwclOPPClient));
+            m_pClient = (CwclOPPClient*)wclCore.@new((UInt32)sizeof(CwclOPPClient));
             CwclCustomOBEXClient* Temp = (CwclCustomOBEXClient*)m_pClient;
             ClientOBEX.CwclCustomOBEXClient_Init(Temp);
             Temp->Connection.FOnConnect = wclCommon.Pin(ref gch_OnConnect, new wclConnectEvent(DoConnect));
@@ -137,7 +137,7 @@ namespace wcl
             }
             m_pClient = null;
             ClientOBEX.CwclCustomOBEXClient_Free((CwclCustomOBEXClient*)Temp);
-            Module1.delete(Temp);
+            wclCore.delete(Temp);
             wclCommon.Unpin(ref gch_OnConnect);
             wclCommon.Unpin(ref gch_OnDisconnect);
             wclCommon.Unpin(ref gch_OnOBEXConnect);
@@ -545,7 +545,7 @@ namespace wcl
         /// </summary>
         public unsafe wclFTPClient()
         {
-            m_pClient = (CwclFTPClient*)Module1.@new((UInt32)sizeof(CwclFTPClient));
+            m_pClient = (CwclFTPClient*)wclCore.@new((UInt32)sizeof(CwclFTPClient));
             CwclCustomOBEXClient* Temp = (CwclCustomOBEXClient*)m_pClient;
             ClientOBEX.CwclCustomOBEXClient_Init(Temp);
             Temp->Connection.FOnConnect = wclCommon.Pin(ref gch_OnConnect, new wclConnectEvent(DoConnect));
@@ -713,7 +713,7 @@ namespace wcl
             wclCommon.Unpin(ref gch_OnOBEXMakeDirComplete);
             wclCommon.Unpin(ref gch_OnOBEXSetPathComplete);
             ClientOBEX.CwclCustomOBEXClient_Free((CwclCustomOBEXClient*)Temp);
-            Module1.delete(Temp);
+            wclCore.delete(Temp);
             wclCommon.Unpin(ref gch_OnConnect);
             wclCommon.Unpin(ref gch_OnDisconnect);
             wclCommon.Unpin(ref gch_OnOBEXConnect);

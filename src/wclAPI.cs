@@ -14,7 +14,7 @@ namespace wcl
 
 		public unsafe wclAPI()
 		{
-			m_pAPI = (wcl_int.CwclAPI*)Module1.@new((uint)sizeof(wcl_int.CwclAPI));
+			m_pAPI = (wcl_int.CwclAPI*)wclCore.@new((uint)sizeof(wcl_int.CwclAPI));
 			m_pAPI->FAfterLoad = wclCommon.Pin(ref gch_AfterLoad, new wcl_int.wclNotifyEvent(DoAfterLoad));
 			m_pAPI->FAfterUnload = wclCommon.Pin(ref gch_AfterUnload, new wcl_int.wclNotifyEvent(DoAfterUnload));
 			m_pAPI->FOnChanged = wclCommon.Pin(ref gch_OnChanged, new wcl_int.wclNotifyEvent(DoOnChanged));
@@ -48,7 +48,7 @@ namespace wcl
 			// a loaded API is unloaded
 			pAPI->Unload();
 			m_pAPI = null;
-			Module1.delete(pAPI);
+			wclCore.delete(pAPI);
 			wclCommon.Unpin(ref gch_AfterLoad);
 			wclCommon.Unpin(ref gch_AfterUnload);
 			wclCommon.Unpin(ref gch_OnChanged);

@@ -16,7 +16,7 @@ namespace wcl
 
         public unsafe wclBluetoothDiscovery()
         {
-            m_pDiscovery = (CwclBluetoothDiscovery*)Module1.@new((uint)sizeof(CwclBluetoothDiscovery));
+            m_pDiscovery = (CwclBluetoothDiscovery*)wclCore.@new((uint)sizeof(CwclBluetoothDiscovery));
             m_pDiscovery->FOnStarted = wclCommon.Pin(ref gch_OnStarted, new wclBluetoothDiscoveryStartedEvent(DoDiscoveryStarted));
             m_pDiscovery->FOnComplete = wclCommon.Pin(ref gch_OnComplete, new wclBluetoothDiscoveryCompleteEvent(DoDiscoveryComplete));
         }
@@ -45,7 +45,7 @@ namespace wcl
             {
                 wclBluetoothDevices oDevices = new wclBluetoothDevices();
                 oEv.Devices = oDevices;
-                Module1.DevicesCopy(oDevices.m_pDevices, pDevices);
+                wclCore.DevicesCopy(oDevices.m_pDevices, pDevices);
             }
             raise_OnDiscoveryComplete(this, oEv);
         }
@@ -56,7 +56,7 @@ namespace wcl
             CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
             if (pDiscovery == null) throw new ObjectDisposedException(ToString());
             if (Radio == null) throw new CwclEInvalidArgument();
-            return Module1.wclBluetoothDiscovery_Discovery(pDiscovery, Radio.m_pRadio, Timeout);
+            return wclCore.wclBluetoothDiscovery_Discovery(pDiscovery, Radio.m_pRadio, Timeout);
         }
 
         public unsafe int EnumRadios(wclBluetoothRadios Radios)
@@ -64,14 +64,14 @@ namespace wcl
             CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
             if (pDiscovery == null) throw new ObjectDisposedException(ToString());
             if (Radios == null) throw new CwclEInvalidArgument();
-            return Module1.wclBluetoothDiscovery_EnumRadios(pDiscovery, Radios.m_pRadios);
+            return wclCore.wclBluetoothDiscovery_EnumRadios(pDiscovery, Radios.m_pRadios);
         }
 
         public unsafe int Terminate()
         {
             CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
             if (pDiscovery == null) throw new ObjectDisposedException(ToString());
-            return Module1.wclBluetoothDiscovery_Terminate(pDiscovery);
+            return wclCore.wclBluetoothDiscovery_Terminate(pDiscovery);
         }
 
         public unsafe bool Active
@@ -113,9 +113,9 @@ namespace wcl
             CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;
             if (pDiscovery == null) return;
             // a running inquiry ends as terminated
-            Module1.wclBluetoothDiscovery_Terminate(pDiscovery);
+            wclCore.wclBluetoothDiscovery_Terminate(pDiscovery);
             m_pDiscovery = null;
-            Module1.delete(pDiscovery);
+            wclCore.delete(pDiscovery);
             wclCommon.Unpin(ref gch_OnStarted);
             wclCommon.Unpin(ref gch_OnComplete);
         }

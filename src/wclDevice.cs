@@ -7,7 +7,7 @@ public sealed class wclBluetoothDevice : IDisposable
 {
   public unsafe wclBluetoothDevice()
   {
-    m_pDevice = (wcl_int.CwclBluetoothDevice *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothDevice));
+    m_pDevice = (wcl_int.CwclBluetoothDevice *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothDevice));
   }
 
   internal unsafe wcl_int.CwclBluetoothDevice *m_pDevice;
@@ -21,8 +21,8 @@ public sealed class wclBluetoothDevice : IDisposable
 	     if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
           pDevice = p;
-          Module1.FreeHead((ATL.Head*)pDevice);
-            Module1.delete(pDevice);
+          wclCore.FreeHead((ATL.Head*)pDevice);
+            wclCore.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 			}
 	}
@@ -34,8 +34,8 @@ public sealed class wclBluetoothDevice : IDisposable
 	     if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
           pDevice = p;
-          Module1.FreeHead((ATL.Head*)pDevice);
-            Module1.delete(pDevice);
+          wclCore.FreeHead((ATL.Head*)pDevice);
+            wclCore.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 			}
 	}
@@ -49,7 +49,7 @@ public sealed class wclBluetoothDevice : IDisposable
     if(Radio == null)
       throw new CwclEInvalidArgument();
 
-    return Module1.DeviceUnpair(pThis, Radio.m_pRadio);
+    return wclCore.DeviceUnpair(pThis, Radio.m_pRadio);
   }
 
   protected unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
@@ -61,8 +61,8 @@ public sealed class wclBluetoothDevice : IDisposable
 		if(p != (wcl_int.CwclBluetoothDevice *)0)
 		{
 	          pDevice = p;
-              Module1.DeviceFree(pDevice);
-            Module1.delete(pDevice);
+              wclCore.DeviceFree(pDevice);
+            wclCore.delete(pDevice);
             m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
 		}
    }

@@ -6,7 +6,7 @@ namespace wcl
   {
     public unsafe wclBluetoothDevices()
     {
-      m_pDevices = (wcl_int.CwclBluetoothDevices *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothDevices));
+      m_pDevices = (wcl_int.CwclBluetoothDevices *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothDevices));
     }
 
   	internal unsafe wcl_int.CwclBluetoothDevices *m_pDevices;
@@ -20,7 +20,7 @@ namespace wcl
       if(Devices == null)
         throw new CwclEInvalidArgument();
 
-      Module1.DevicesAssign(pThis, Devices.m_pDevices);
+      wclCore.DevicesAssign(pThis, Devices.m_pDevices);
     }
 
   	public unsafe void Clear()
@@ -32,7 +32,7 @@ namespace wcl
       {
         for(; ; )
         {
-          Module1.DevicesDelete(pThis, 0);
+          wclCore.DevicesDelete(pThis, 0);
           if(pThis->m_iCount == 0) break;
         }
       }
@@ -44,7 +44,7 @@ namespace wcl
       if(pThis == (wcl_int.CwclBluetoothDevices *)0)
         throw new System.ObjectDisposedException(ToString());
 
-      Module1.DevicesDelete(pThis, (int)Index);
+      wclCore.DevicesDelete(pThis, (int)Index);
   	}
 
     public unsafe uint Count
@@ -61,7 +61,7 @@ namespace wcl
       get{wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
       if(pThis == (wcl_int.CwclBluetoothDevices *)0)
         throw new System.ObjectDisposedException(ToString());
-      wcl_int.CwclBluetoothDevice *p = Module1.DevicesItem(pThis, (int)Index);
+      wcl_int.CwclBluetoothDevice *p = wclCore.DevicesItem(pThis, (int)Index);
       wclBluetoothDevice Device = new wclBluetoothDevice();
       *Device.m_pDevice = *p;
       return Device;}
@@ -72,7 +72,7 @@ namespace wcl
       if(m_pDevices != (wcl_int.CwclBluetoothDevices *)0)
       {
         Clear();
-        Module1.delete((void *)m_pDevices);
+        wclCore.delete((void *)m_pDevices);
         m_pDevices = (wcl_int.CwclBluetoothDevices *)0;
       }
     }

@@ -8,7 +8,7 @@ namespace wcl
 	public wclBluetoothRadio()
 	{
           unsafe{
-      m_pRadio = (wcl_int.CwclBluetoothRadio *)Module1.@new(4);
+      m_pRadio = (wcl_int.CwclBluetoothRadio *)wclCore.@new(4);
       try{
       	if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
                   	m_pRadio->m_eAPI = wclRadioAPIs.wclraaDefault;
@@ -16,7 +16,7 @@ namespace wcl
       	  m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
   }
       catch{
-  Module1.delete(m_pRadio);
+  wclCore.delete(m_pRadio);
 		throw;
       }
 }
@@ -27,7 +27,7 @@ namespace wcl
     {
       if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
       {
-        Module1.delete((void *)m_pRadio);
+        wclCore.delete((void *)m_pRadio);
         m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
       }
     }
@@ -59,13 +59,13 @@ namespace wcl
     if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-    int iResult = Module1.RadioCheck(pThis);
+    int iResult = wclCore.RadioCheck(pThis);
     if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
 
     switch(pThis->m_eAPI)
     {
       case wclRadioAPIs.wclraaDefault: return 4;
-	  case wclRadioAPIs.wclraaNative: return Module1.RadioSetConnectable(pThis, Value);
+	  case wclRadioAPIs.wclraaNative: return wclCore.RadioSetConnectable(pThis, Value);
 	  case wclRadioAPIs.wclraaMicrosoft: return 4;
       case wclRadioAPIs.wclraaBTH: return 4;
     }
@@ -78,13 +78,13 @@ namespace wcl
     if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-    int iResult = Module1.RadioCheck(pThis);
+    int iResult = wclCore.RadioCheck(pThis);
     if(iResult != wclErrors.WCL_E_SUCCESS) return iResult;
 
     switch(pThis->m_eAPI)
     {
       case wclRadioAPIs.wclraaDefault: return 4;
-	  case wclRadioAPIs.wclraaNative: return Module1.RadioSetDiscoverable(pThis, Value);
+	  case wclRadioAPIs.wclraaNative: return wclCore.RadioSetDiscoverable(pThis, Value);
 	  case wclRadioAPIs.wclraaMicrosoft: return 4;
       case wclRadioAPIs.wclraaBTH: return 4;
     }
@@ -114,7 +114,7 @@ namespace wcl
       wcl_int.CwclBluetoothRadio *pRadio = m_pRadio;
       if(pRadio != (wcl_int.CwclBluetoothRadio *)0)
       {
-        Module1.delete((void *)pRadio);
+        wclCore.delete((void *)pRadio);
         m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
       }
    }

@@ -6,7 +6,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 {
   public unsafe wclBluetoothRadios()
   {
-    m_pRadios = (wcl_int.CwclBluetoothRadios *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothRadios));
+    m_pRadios = (wcl_int.CwclBluetoothRadios *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothRadios));
   }
 
 	internal unsafe wcl_int.CwclBluetoothRadios *m_pRadios;
@@ -19,7 +19,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       throw new CwclEInvalidArgument();
 
     wcl_int.CwclBluetoothRadio *p;
-    wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)Module1.@new(4);
+    wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)wclCore.@new(4);
     if(pNew != (wcl_int.CwclBluetoothRadio *)0)
     {
       pNew->m_eAPI = wclRadioAPIs.wclraaDefault;
@@ -35,9 +35,9 @@ public sealed partial class wclBluetoothRadios : IDisposable
       p->m_eAPI = pR->m_eAPI;
     }
 
-    if(Module1.RadiosAdd(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
+    if(wclCore.RadiosAdd(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
     {
-      Module1.delete((void *)p);
+      wclCore.delete((void *)p);
       throw new CwclEOutOfMemory();
     }
   }
@@ -54,7 +54,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
     {
       pDest = p;
       pSource = Radios.m_pRadios;
-      Module1.RadiosAssign(pDest, pSource);
+      wclCore.RadiosAssign(pDest, pSource);
     }
   }
 
@@ -63,7 +63,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
     if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
       throw new System.ObjectDisposedException(ToString());
 
-    Module1.RadiosClear(m_pRadios);
+    wclCore.RadiosClear(m_pRadios);
   }
 
 	public unsafe void Delete(uint Index)
@@ -71,7 +71,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 	    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
 	    	throw new System.ObjectDisposedException(ToString());
 
-      Module1.RadiosDelete(m_pRadios, (int)Index);
+      wclCore.RadiosDelete(m_pRadios, (int)Index);
 	}
 
   public unsafe uint Count
@@ -91,7 +91,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       wclBluetoothRadio Radio;
       if(pThis == (wcl_int.CwclBluetoothRadios *)0)
         throw new System.ObjectDisposedException(ToString());
-      p = Module1.RadiosItem(pThis, (int)Index);
+      p = wclCore.RadiosItem(pThis, (int)Index);
       Radio = new wclBluetoothRadio();
       pDest = Radio.m_pRadio;
       if(pDest != p)
@@ -108,8 +108,8 @@ public sealed partial class wclBluetoothRadios : IDisposable
     {
       if(m_pRadios != (wcl_int.CwclBluetoothRadios *)0)
       {
-        Module1.RadiosClear(m_pRadios);
-        Module1.delete((void *)m_pRadios);
+        wclCore.RadiosClear(m_pRadios);
+        wclCore.delete((void *)m_pRadios);
         m_pRadios = (wcl_int.CwclBluetoothRadios *)0;
       }
     }

@@ -10,12 +10,12 @@ public sealed partial class wclBluetoothService : IDisposable
 	{
         unsafe
         {
-            m_pService = (wcl_int.CwclBluetoothService*) Module1.@new(32);
+            m_pService = (wcl_int.CwclBluetoothService*) wclCore.@new(32);
             try
             {
                 if (m_pService != null)
                 {
-                    m_pService = Module1.ServiceInit(m_pService);
+                    m_pService = wclCore.ServiceInit(m_pService);
                 }
                 else
                 {
@@ -24,7 +24,7 @@ public sealed partial class wclBluetoothService : IDisposable
             }
             catch
             {
-            	Module1.delete(m_pService);
+            	wclCore.delete(m_pService);
 					throw;
             }
         }
@@ -40,7 +40,7 @@ public sealed partial class wclBluetoothService : IDisposable
   {
     if(m_pService != (wcl_int.CwclBluetoothService *)0)
     {
-      Module1.delete(m_pService);
+      wclCore.delete(m_pService);
       m_pService = (wcl_int.CwclBluetoothService *)0;
     }
   }
@@ -53,7 +53,7 @@ public sealed partial class wclBluetoothService : IDisposable
 		if(Service == null)
 			throw new CwclEInvalidArgument();
 
-		Module1.ServiceAssign(m_pService, Service.m_pService);
+		wclCore.ServiceAssign(m_pService, Service.m_pService);
     }
 
   public unsafe byte Channel

@@ -6,7 +6,7 @@ public sealed partial class wclBluetoothServices : IDisposable
 {
   public unsafe wclBluetoothServices()
   {
-    m_pServices = (wcl_int.CwclBluetoothServices *)Module1.@new((uint)sizeof(wcl_int.CwclBluetoothServices));
+    m_pServices = (wcl_int.CwclBluetoothServices *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothServices));
   }
 
 	internal unsafe wcl_int.CwclBluetoothServices *m_pServices;
@@ -19,29 +19,29 @@ public sealed partial class wclBluetoothServices : IDisposable
       throw new CwclEInvalidArgument();
 
     wcl_int.CwclBluetoothService *pService;
-    wcl_int.CwclBluetoothService *pMemory = (wcl_int.CwclBluetoothService *)Module1.@new(32);
+    wcl_int.CwclBluetoothService *pMemory = (wcl_int.CwclBluetoothService *)wclCore.@new(32);
     try
     {
       if(pMemory != (wcl_int.CwclBluetoothService *)0)
-        pService = Module1.ServiceInit(pMemory);
+        pService = wclCore.ServiceInit(pMemory);
       else
         pService = (wcl_int.CwclBluetoothService *)0;
     }
     catch
     {
-      Module1.delete((void *)pMemory);
+      wclCore.delete((void *)pMemory);
       throw;
     }
 
-    if(Module1.ServiceAssign(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
+    if(wclCore.ServiceAssign(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
     {
-      Module1.delete((void *)pService);
+      wclCore.delete((void *)pService);
       throw new CwclEOutOfMemory();
     }
 
-    if(Module1.ServicesAdd(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
+    if(wclCore.ServicesAdd(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
     {
-      Module1.delete((void *)pService);
+      wclCore.delete((void *)pService);
       throw new CwclEOutOfMemory();
     }
   }
@@ -53,7 +53,7 @@ public sealed partial class wclBluetoothServices : IDisposable
     if(Services == null)
       throw new CwclEInvalidArgument();
 
-    Module1.ServicesAssign(m_pServices, Services.m_pServices);
+    wclCore.ServicesAssign(m_pServices, Services.m_pServices);
   }
 
 	public unsafe void Clear()
@@ -65,7 +65,7 @@ public sealed partial class wclBluetoothServices : IDisposable
       {
         for(; ; )
         {
-          Module1.ServicesDelete(pThis, 0);
+          wclCore.ServicesDelete(pThis, 0);
           if(pThis->m_iCount == 0) break;
         }
       }
@@ -76,7 +76,7 @@ public sealed partial class wclBluetoothServices : IDisposable
     wcl_int.CwclBluetoothServices *pThis = m_pServices;
       if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
 
-      Module1.ServicesDelete(pThis, (int)Index);
+      wclCore.ServicesDelete(pThis, (int)Index);
 	}
 
   public unsafe uint Count
@@ -93,9 +93,9 @@ public sealed partial class wclBluetoothServices : IDisposable
 	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
     if(pThis == (wcl_int.CwclBluetoothServices *)0)
       throw new System.ObjectDisposedException(ToString());
-    wcl_int.CwclBluetoothService *p = Module1.ServicesItem(pThis, (int)Index);
+    wcl_int.CwclBluetoothService *p = wclCore.ServicesItem(pThis, (int)Index);
     wclBluetoothService Service = new wclBluetoothService();
-    Module1.ServiceAssign(Service.m_pService, p);
+    wclCore.ServiceAssign(Service.m_pService, p);
     return Service;}
   }
 
@@ -106,7 +106,7 @@ public sealed partial class wclBluetoothServices : IDisposable
       if(m_pServices != (wcl_int.CwclBluetoothServices *)0)
       {
         Clear();
-        Module1.delete((void *)m_pServices);
+        wclCore.delete((void *)m_pServices);
         m_pServices = (wcl_int.CwclBluetoothServices *)0;
       }
     }

@@ -4,7 +4,7 @@ namespace wcl
     {
         public unsafe wclSerialDevice()
         {
-            m_pDevice = Module1.SerialDeviceInit((wcl_int.CwclSerialDevice*)Module1.@new(12u));
+            m_pDevice = wclCore.SerialDeviceInit((wcl_int.CwclSerialDevice*)wclCore.@new(12u));
         }
         internal unsafe wcl_int.CwclSerialDevice* m_pDevice;
         private unsafe void ReleaseDevice()
@@ -12,8 +12,8 @@ namespace wcl
             var pDevice = m_pDevice;
             if (pDevice != null)
             {
-                Module1.FreeHead((ATL.Head*)pDevice);
-                Module1.delete((void*)pDevice);
+                wclCore.FreeHead((ATL.Head*)pDevice);
+                wclCore.delete((void*)pDevice);
                 m_pDevice = null;
             }
         }
@@ -22,8 +22,8 @@ namespace wcl
             var pDevice = m_pDevice;
             if (pDevice != null)
             {
-                Module1.FreeHead((ATL.Head*)pDevice);
-                Module1.delete((void*)pDevice);
+                wclCore.FreeHead((ATL.Head*)pDevice);
+                wclCore.delete((void*)pDevice);
                 m_pDevice = null;
             }
         }
@@ -38,7 +38,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            Module1.SerialDeviceAssign(pDevice, Device.m_pDevice);
+            wclCore.SerialDeviceAssign(pDevice, Device.m_pDevice);
         }
         public unsafe bool Modem
         {
@@ -72,8 +72,8 @@ namespace wcl
                 var pDevice = m_pDevice;
                 if (pDevice != null)
                 {
-                    Module1.SerialDeviceFree(pDevice);
-                    Module1.delete((void*)pDevice);
+                    wclCore.SerialDeviceFree(pDevice);
+                    wclCore.delete((void*)pDevice);
                     m_pDevice = null;
                 }
             }
@@ -92,7 +92,7 @@ namespace wcl
     {
         public unsafe wclSerialDevices()
         {
-            m_pDevices = (wcl_int.CwclSerialDevices*)Module1.@new((uint)sizeof(wcl_int.CwclSerialDevices));
+            m_pDevices = (wcl_int.CwclSerialDevices*)wclCore.@new((uint)sizeof(wcl_int.CwclSerialDevices));
         }
         internal unsafe wcl_int.CwclSerialDevices* m_pDevices;
         public unsafe void Add(wclSerialDevice Device)
@@ -105,19 +105,19 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            wcl_int.CwclSerialDevice* pMemory = (wcl_int.CwclSerialDevice*)Module1.@new(12u);
+            wcl_int.CwclSerialDevice* pMemory = (wcl_int.CwclSerialDevice*)wclCore.@new(12u);
             wcl_int.CwclSerialDevice* pDevice;
             try
             {
-                pDevice = pMemory != null ? Module1.SerialDeviceInit(pMemory) : null;
+                pDevice = pMemory != null ? wclCore.SerialDeviceInit(pMemory) : null;
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                wclCore.delete((void*)pMemory);
                 throw;
             }
-            Module1.SerialDeviceAssign(pDevice, Device.m_pDevice);
-            Module1.SerialDevicesAdd(m_pDevices, pDevice);
+            wclCore.SerialDeviceAssign(pDevice, Device.m_pDevice);
+            wclCore.SerialDevicesAdd(m_pDevices, pDevice);
         }
         public unsafe void Assign(wclSerialDevices Devices)
         {
@@ -130,7 +130,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            Module1.SerialDevicesAssign(pDevices, Devices.m_pDevices);
+            wclCore.SerialDevicesAssign(pDevices, Devices.m_pDevices);
         }
         public unsafe void Clear()
         {
@@ -144,7 +144,7 @@ namespace wcl
             {
                 do
                 {
-                    Module1.SerialDevicesDelete(pList, 0);
+                    wclCore.SerialDevicesDelete(pList, 0);
                 }
                 while (*((int*) ((byte*)pList + 16)) > 0);
             }
@@ -156,7 +156,7 @@ namespace wcl
             {
                 throw new System.ObjectDisposedException(ToString());
             }
-            Module1.SerialDevicesDelete(pDevices, (int) Index);
+            wclCore.SerialDevicesDelete(pDevices, (int) Index);
         }
         public unsafe uint Count
         {
@@ -179,9 +179,9 @@ namespace wcl
                 {
                     throw new System.ObjectDisposedException(ToString());
                 }
-                wcl_int.CwclSerialDevice* p = Module1.SerialDevicesItem(pDevices, (int) Index);
+                wcl_int.CwclSerialDevice* p = wclCore.SerialDevicesItem(pDevices, (int) Index);
                 wclSerialDevice Device = new wclSerialDevice();
-                Module1.SerialDeviceAssign(Device.m_pDevice, p);
+                wclCore.SerialDeviceAssign(Device.m_pDevice, p);
                 return Device;
             }
         }
@@ -190,7 +190,7 @@ namespace wcl
             if (m_pDevices != null)
             {
                 Clear();
-                Module1.delete((void*)m_pDevices);
+                wclCore.delete((void*)m_pDevices);
                 m_pDevices = null;
             }
         }
@@ -204,7 +204,7 @@ namespace wcl
     {
         public unsafe wclSerialDiscovery()
         {
-            m_pDiscovery = (wcl_int.CwclSerialDiscovery*)Module1.@new((uint)sizeof(wcl_int.CwclSerialDiscovery));
+            m_pDiscovery = (wcl_int.CwclSerialDiscovery*)wclCore.@new((uint)sizeof(wcl_int.CwclSerialDiscovery));
         }
         private unsafe wcl_int.CwclSerialDiscovery* m_pDiscovery;
         private void ReleaseDiscovery()
@@ -216,7 +216,7 @@ namespace wcl
             var pDiscovery = m_pDiscovery;
             if (pDiscovery != null)
             {
-                Module1.delete((void*)pDiscovery);
+                wclCore.delete((void*)pDiscovery);
                 m_pDiscovery = null;
             }
         }
@@ -231,7 +231,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            return Module1.wclSerialDiscovery_EnumDevices(pDiscovery, Devices.m_pDevices);
+            return wclCore.wclSerialDiscovery_EnumDevices(pDiscovery, Devices.m_pDevices);
         }
         protected sealed override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool c)
         {

@@ -1,7 +1,7 @@
 namespace wcl.ATL
 {
   // The head that the core's devices start with, 4 bytes as the native base class's was on the 32-bit
-  // build: the device's values follow it. Module1.FreeHead releases it.
+  // build: the device's values follow it. wclCore.FreeHead releases it.
   internal struct Head
   {
     public int m_iHead;

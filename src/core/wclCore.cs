@@ -6,7 +6,7 @@ namespace wcl
 
   // The core behind the Bluetooth classes and the serial ports: memory, radios, devices, services,
   // their lists, the serial enumeration and the Bluetooth discovery. Lists own their items.
-  internal static unsafe class Module1
+  internal static unsafe class wclCore
   {
     internal static void* @new(uint Size)
     {
