@@ -282,7 +282,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (UInt32)((((Int32*)Temp)[116 / 4]));
+                return (UInt32)((CwclCustomOBEXClient*)Temp)->Connection.ConnectTimeout;
             }
         }
 
@@ -335,7 +335,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclClientTransport)((((Int32*)Temp)[132 / 4]));
+                return (wclClientTransport)((CwclCustomOBEXClient*)Temp)->Connection.Transport;
             }
         }
 
@@ -352,7 +352,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclClientState)((((Int32*)Temp)[128 / 4]));
+                return (wclClientState)((CwclCustomOBEXClient*)Temp)->Connection.State;
             }
         }
 
@@ -369,7 +369,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclOBEXOperation)((((Int32*)Temp)[176 / 4]));
+                return (wclOBEXOperation)((CwclCustomOBEXClient*)Temp)->OBEXOperation;
             }
         }
 
@@ -386,7 +386,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclOBEXState)((((Int32*)Temp)[164 / 4]));
+                return (wclOBEXState)((CwclCustomOBEXClient*)Temp)->OBEXState;
             }
         }
 
@@ -858,7 +858,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (UInt32)((((Int32*)Temp)[116 / 4]));
+                return (UInt32)((CwclCustomOBEXClient*)Temp)->Connection.ConnectTimeout;
             }
         }
 
@@ -911,7 +911,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclClientTransport)((((Int32*)Temp)[132 / 4]));
+                return (wclClientTransport)((CwclCustomOBEXClient*)Temp)->Connection.Transport;
             }
         }
 
@@ -928,7 +928,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclClientState)((((Int32*)Temp)[128 / 4]));
+                return (wclClientState)((CwclCustomOBEXClient*)Temp)->Connection.State;
             }
         }
 
@@ -945,7 +945,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclOBEXOperation)((((Int32*)Temp)[176 / 4]));
+                return (wclOBEXOperation)((CwclCustomOBEXClient*)Temp)->OBEXOperation;
             }
         }
 
@@ -962,7 +962,7 @@ namespace wcl
                 {
                     throw new ObjectDisposedException(ToString());
                 }
-                return (wclOBEXState)((((Int32*)Temp)[164 / 4]));
+                return (wclOBEXState)((CwclCustomOBEXClient*)Temp)->OBEXState;
             }
         }
 

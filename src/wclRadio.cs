@@ -8,7 +8,7 @@ namespace wcl
 	public wclBluetoothRadio()
 	{
           unsafe{
-      m_pRadio = (wcl_int.CwclBluetoothRadio *)wclCore.@new(4);
+      m_pRadio = (wcl_int.CwclBluetoothRadio *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothRadio));
       try{
       	if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
                   	m_pRadio->m_eAPI = wclRadioAPIs.wclraaDefault;

@@ -19,7 +19,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       throw new CwclEInvalidArgument();
 
     wcl_int.CwclBluetoothRadio *p;
-    wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)wclCore.@new(4);
+    wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothRadio));
     if(pNew != (wcl_int.CwclBluetoothRadio *)0)
     {
       pNew->m_eAPI = wclRadioAPIs.wclraaDefault;

@@ -4,7 +4,7 @@ namespace wcl
     {
         public unsafe wclSerialDevice()
         {
-            m_pDevice = wclCore.SerialDeviceInit((wcl_int.CwclSerialDevice*)wclCore.@new(12u));
+            m_pDevice = wclCore.SerialDeviceInit((wcl_int.CwclSerialDevice*)wclCore.@new((uint)sizeof(wcl_int.CwclSerialDevice)));
         }
         internal unsafe wcl_int.CwclSerialDevice* m_pDevice;
         private unsafe void ReleaseDevice()
@@ -50,7 +50,7 @@ namespace wcl
                 {
                     throw new System.ObjectDisposedException(ToString());
                 }
-                return *((byte*)pDevice + 4) != 0;
+                return pDevice->m_bModem != 0;
             }
         }
         public unsafe uint Port
@@ -62,7 +62,7 @@ namespace wcl
                 {
                     throw new System.ObjectDisposedException(ToString());
                 }
-                return (uint) (*((int*) ((byte*)pDevice + 8)));
+                return (uint)pDevice->m_iPort;
             }
         }
         protected unsafe void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool c)
@@ -105,7 +105,7 @@ namespace wcl
             {
                 throw new CwclEInvalidArgument();
             }
-            wcl_int.CwclSerialDevice* pMemory = (wcl_int.CwclSerialDevice*)wclCore.@new(12u);
+            wcl_int.CwclSerialDevice* pMemory = (wcl_int.CwclSerialDevice*)wclCore.@new((uint)sizeof(wcl_int.CwclSerialDevice));
             wcl_int.CwclSerialDevice* pDevice;
             try
             {
@@ -140,13 +140,13 @@ namespace wcl
                 throw new System.ObjectDisposedException(ToString());
             }
             var pList = pDevices;
-            if (*((int*) ((byte*)pList + 16)) > 0)
+            if (pList->m_iCount > 0)
             {
                 do
                 {
                     wclCore.SerialDevicesDelete(pList, 0);
                 }
-                while (*((int*) ((byte*)pList + 16)) > 0);
+                while (pList->m_iCount > 0);
             }
         }
         public unsafe void Delete(uint Index)
@@ -167,7 +167,7 @@ namespace wcl
                 {
                     throw new System.ObjectDisposedException(ToString());
                 }
-                return (uint) (*((int*) ((byte*)pDevices + 16)));
+                return (uint)pDevices->m_iCount;
             }
         }
         public unsafe wclSerialDevice this[uint Index]

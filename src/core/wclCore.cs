@@ -28,7 +28,7 @@ namespace wcl
 
     private static void* RadioCopy(void* p)
     {
-      CwclBluetoothRadio* pRadio = (CwclBluetoothRadio*)@new(4);
+      CwclBluetoothRadio* pRadio = (CwclBluetoothRadio*)@new((uint)sizeof(CwclBluetoothRadio));
       *pRadio = *(CwclBluetoothRadio*)p;
       return pRadio;
     }
@@ -191,7 +191,7 @@ namespace wcl
 
     private static void* SerialDeviceCopy(void* p)
     {
-      CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new(12u));
+      CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new((uint)sizeof(CwclSerialDevice)));
       SerialDeviceAssign(pDevice, (CwclSerialDevice*)p);
       return pDevice;
     }
@@ -228,7 +228,7 @@ namespace wcl
       CwclList.Clear(pDevices, &SerialDeviceDelete);
       foreach (KeyValuePair<uint, bool> Port in Host.SerialPorts())
       {
-        CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new(12u));
+        CwclSerialDevice* pDevice = SerialDeviceInit((CwclSerialDevice*)@new((uint)sizeof(CwclSerialDevice)));
         pDevice->m_iPort = (int)Port.Key;
         pDevice->m_bModem = Port.Value ? (byte)1 : (byte)0;
         int iResult = SerialDevicesAdd(pDevices, pDevice);
@@ -251,7 +251,7 @@ namespace wcl
       RadiosClear(pRadios);
       foreach (wclBluetoothAPI API in Host.Stacks())
       {
-        CwclBluetoothRadio* pRadio = (CwclBluetoothRadio*)@new(4);
+        CwclBluetoothRadio* pRadio = (CwclBluetoothRadio*)@new((uint)sizeof(CwclBluetoothRadio));
         pRadio->m_eAPI = (wclRadioAPIs)(int)API;
         int iResult = RadiosAdd(pRadios, pRadio);
         if (iResult != wclErrors.WCL_E_SUCCESS)

@@ -142,7 +142,7 @@ namespace wcl.wcl_int
     }
   }
 
-  // A radio: the API it is reached through (4 bytes, as the classes allocate it).
+  // A radio: the API it is reached through (4 bytes).
   internal struct CwclBluetoothRadio
   {
     public wclRadioAPIs m_eAPI;
@@ -302,7 +302,7 @@ namespace wcl.wcl_int
   {
   }
 
-  // The Int32 values sit where src/wcl.cs reads them: ConnectTimeout +116, State +128, Transport +132.
+  // The native layout, with ConnectTimeout at +116, State at +128 and Transport at +132.
   [StructLayout(LayoutKind.Explicit, Size = 144)]
   internal unsafe struct CwclClient
   {
