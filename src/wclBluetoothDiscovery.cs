@@ -50,7 +50,7 @@ namespace wcl
             raise_OnDiscoveryComplete(this, oEv);
         }
 
-        public int Discovery(wclBluetoothRadio Radio) { return Discovery(Radio, (Byte)15); }
+        public int Discovery(wclBluetoothRadio Radio) { return Discovery(Radio, 15); }
         public unsafe int Discovery(wclBluetoothRadio Radio, Byte Timeout)
         {
             CwclBluetoothDiscovery* pDiscovery = m_pDiscovery;

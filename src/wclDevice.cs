@@ -18,12 +18,12 @@ public sealed class wclBluetoothDevice : IDisposable
     {
 	    wcl_int.CwclBluetoothDevice *pDevice;
         wcl_int.CwclBluetoothDevice *p = m_pDevice;
-	     if(p != (wcl_int.CwclBluetoothDevice *)0)
+	     if(p != null)
 		{
           pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
-            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+            m_pDevice = null;
 			}
 	}
 
@@ -31,19 +31,19 @@ public sealed class wclBluetoothDevice : IDisposable
     {
 	    wcl_int.CwclBluetoothDevice *pDevice;
         wcl_int.CwclBluetoothDevice *p = m_pDevice;
-	     if(p != (wcl_int.CwclBluetoothDevice *)0)
+	     if(p != null)
 		{
           pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
-            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+            m_pDevice = null;
 			}
 	}
 
   public unsafe int Unpair(wclBluetoothRadio Radio)
   {
     wcl_int.CwclBluetoothDevice *pThis = m_pDevice;
-   if(pThis == (wcl_int.CwclBluetoothDevice *)0)
+   if(pThis == null)
       throw new System.ObjectDisposedException(ToString());
 
     if(Radio == null)
@@ -58,12 +58,12 @@ public sealed class wclBluetoothDevice : IDisposable
     {
     	wcl_int.CwclBluetoothDevice *pDevice;
 		wcl_int.CwclBluetoothDevice *p = m_pDevice;
-		if(p != (wcl_int.CwclBluetoothDevice *)0)
+		if(p != null)
 		{
 	          pDevice = p;
               wclCore.DeviceFree(pDevice);
             wclCore.delete(pDevice);
-            m_pDevice = (wcl_int.CwclBluetoothDevice *)0;
+            m_pDevice = null;
 		}
    }
    else

@@ -14,7 +14,7 @@ namespace wcl
     public unsafe void Assign(wclBluetoothDevices Devices)
     {
       wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
-      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       if(Devices == null)
@@ -26,7 +26,7 @@ namespace wcl
   	public unsafe void Clear()
     {
       wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
-      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+      if(pThis == null)
          throw new System.ObjectDisposedException(ToString());
       if(pThis->m_iCount != 0)
       {
@@ -41,7 +41,7 @@ namespace wcl
   	public unsafe void Delete(uint Index)
     {
       wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
-      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       wclCore.DevicesDelete(pThis, (int)Index);
@@ -50,7 +50,7 @@ namespace wcl
     public unsafe uint Count
     {
     	get{wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
-      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return (uint)pThis->m_iCount;}
@@ -59,7 +59,7 @@ namespace wcl
     public unsafe wclBluetoothDevice this[uint Index]
     {
       get{wcl_int.CwclBluetoothDevices *pThis = m_pDevices;
-      if(pThis == (wcl_int.CwclBluetoothDevices *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
       wcl_int.CwclBluetoothDevice *p = wclCore.DevicesItem(pThis, (int)Index);
       wclBluetoothDevice Device = new wclBluetoothDevice();
@@ -69,11 +69,11 @@ namespace wcl
 
     private unsafe void Dispose(bool Disposing)
     {
-      if(m_pDevices != (wcl_int.CwclBluetoothDevices *)0)
+      if(m_pDevices != null)
       {
         Clear();
-        wclCore.delete((void *)m_pDevices);
-        m_pDevices = (wcl_int.CwclBluetoothDevices *)0;
+        wclCore.delete(m_pDevices);
+        m_pDevices = null;
       }
     }
     

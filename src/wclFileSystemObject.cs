@@ -28,7 +28,7 @@ namespace wcl {
         if (pObject != null) {
 
           // first destroy structure variables
-          wclCommon.wclFinalizeArray((ATL.TAtlArray<Byte>*)&pObject->Data);
+          wclCommon.wclFinalizeArray(&pObject->Data);
 
           // destroy
           wclMem.free(pObject);
@@ -44,7 +44,7 @@ namespace wcl {
         if (pObject != null) {
 
           // first destroy structure variables
-          wclCommon.wclFinalizeArray((ATL.TAtlArray<Byte>*)&pObject->Data);
+          wclCommon.wclFinalizeArray(&pObject->Data);
 
           // destroy
           wclMem.free(pObject);

@@ -97,9 +97,9 @@ namespace wcl {
             throw new System.ObjectDisposedException(this.ToString());
           }
           if (pDiscovery->m_Task.InProgress == -1) {
-            return (Byte)0 != 0;
+            return false;
           } else {
-            return (Byte)1 != 0;
+            return true;
           }
         }
         }

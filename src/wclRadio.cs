@@ -10,10 +10,10 @@ namespace wcl
           unsafe{
       m_pRadio = (wcl_int.CwclBluetoothRadio *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothRadio));
       try{
-      	if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
+      	if(m_pRadio != null)
                   	m_pRadio->m_eAPI = wclRadioAPIs.wclraaDefault;
               else
-      	  m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+      	  m_pRadio = null;
   }
       catch{
   wclCore.delete(m_pRadio);
@@ -25,10 +25,10 @@ namespace wcl
 
   private unsafe void FreeRadio()
     {
-      if(m_pRadio != (wcl_int.CwclBluetoothRadio *)0)
+      if(m_pRadio != null)
       {
-        wclCore.delete((void *)m_pRadio);
-        m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+        wclCore.delete(m_pRadio);
+        m_pRadio = null;
       }
     }
 
@@ -39,7 +39,7 @@ namespace wcl
 
 	public unsafe void Assign(wclBluetoothRadio Radio)
 	{
-    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0)
+    if(m_pRadio == null)
       throw new System.ObjectDisposedException(ToString());
 
     if(Radio == null)
@@ -56,7 +56,7 @@ namespace wcl
 
   public unsafe int SetConnectable([MarshalAs(UnmanagedType.U1)] bool Value)
   {
-    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
+    if(m_pRadio == null) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
     int iResult = wclCore.RadioCheck(pThis);
@@ -75,7 +75,7 @@ namespace wcl
 
   public unsafe int SetDiscoverable([MarshalAs(UnmanagedType.U1)] bool Value)
   {
-    if(m_pRadio == (wcl_int.CwclBluetoothRadio *)0) throw new System.ObjectDisposedException(ToString());
+    if(m_pRadio == null) throw new System.ObjectDisposedException(ToString());
 
     wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
     int iResult = wclCore.RadioCheck(pThis);
@@ -95,14 +95,14 @@ namespace wcl
   public unsafe wclBluetoothAPI API
   {
     get{wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-      if(pThis == (wcl_int.CwclBluetoothRadio *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return (wclBluetoothAPI)pThis->m_eAPI;}
     set{wcl_int.CwclBluetoothRadio *pThis = m_pRadio;
-      if(pThis == (wcl_int.CwclBluetoothRadio *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
-      pThis->m_eAPI = (wclRadioAPIs)(int)value;}
+      pThis->m_eAPI = (wclRadioAPIs)value;}
   }
 
   #region IDisposable Members
@@ -112,10 +112,10 @@ namespace wcl
     if(Disposing)
     {
       wcl_int.CwclBluetoothRadio *pRadio = m_pRadio;
-      if(pRadio != (wcl_int.CwclBluetoothRadio *)0)
+      if(pRadio != null)
       {
-        wclCore.delete((void *)pRadio);
-        m_pRadio = (wcl_int.CwclBluetoothRadio *)0;
+        wclCore.delete(pRadio);
+        m_pRadio = null;
       }
    }
    else

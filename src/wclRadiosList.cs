@@ -13,21 +13,21 @@ public sealed partial class wclBluetoothRadios : IDisposable
 
   public unsafe void Add(wclBluetoothRadio Radio)
   {
-    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+    if(m_pRadios == null)
       throw new System.ObjectDisposedException(ToString());
     if(Radio == null)
       throw new CwclEInvalidArgument();
 
     wcl_int.CwclBluetoothRadio *p;
     wcl_int.CwclBluetoothRadio *pNew = (wcl_int.CwclBluetoothRadio *)wclCore.@new((uint)sizeof(wcl_int.CwclBluetoothRadio));
-    if(pNew != (wcl_int.CwclBluetoothRadio *)0)
+    if(pNew != null)
     {
       pNew->m_eAPI = wclRadioAPIs.wclraaDefault;
       p = pNew;
     }
     else
     {
-      p = (wcl_int.CwclBluetoothRadio *)0;
+      p = null;
     }
     wcl_int.CwclBluetoothRadio *pR = Radio.m_pRadio;
     if(pR != p)
@@ -37,14 +37,14 @@ public sealed partial class wclBluetoothRadios : IDisposable
 
     if(wclCore.RadiosAdd(m_pRadios, p) != wclErrors.WCL_E_SUCCESS)
     {
-      wclCore.delete((void *)p);
+      wclCore.delete(p);
       throw new CwclEOutOfMemory();
     }
   }
 
   public unsafe void Assigned(wclBluetoothRadios Radios)
   {
-    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+    if(m_pRadios == null)
       throw new System.ObjectDisposedException(ToString());
     if(Radios == null)
       throw new CwclEInvalidArgument();
@@ -60,7 +60,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 
   public unsafe void Clear()
   {
-    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+    if(m_pRadios == null)
       throw new System.ObjectDisposedException(ToString());
 
     wclCore.RadiosClear(m_pRadios);
@@ -68,7 +68,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 
 	public unsafe void Delete(uint Index)
   {
-	    if(m_pRadios == (wcl_int.CwclBluetoothRadios *)0)
+	    if(m_pRadios == null)
 	    	throw new System.ObjectDisposedException(ToString());
 
       wclCore.RadiosDelete(m_pRadios, (int)Index);
@@ -78,7 +78,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
   {
   	get{
       wcl_int.CwclBluetoothRadios *pThis = m_pRadios;
-      if(pThis == (wcl_int.CwclBluetoothRadios *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return (uint)pThis->m_iCount;}
@@ -89,7 +89,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
 	get{wcl_int.CwclBluetoothRadios *pThis = m_pRadios;
       wcl_int.CwclBluetoothRadio *pDest, p;
       wclBluetoothRadio Radio;
-      if(pThis == (wcl_int.CwclBluetoothRadios *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
       p = wclCore.RadiosItem(pThis, (int)Index);
       Radio = new wclBluetoothRadio();
@@ -106,11 +106,11 @@ public sealed partial class wclBluetoothRadios : IDisposable
 
     private unsafe void Dispose(bool Disposing)
     {
-      if(m_pRadios != (wcl_int.CwclBluetoothRadios *)0)
+      if(m_pRadios != null)
       {
         wclCore.RadiosClear(m_pRadios);
-        wclCore.delete((void *)m_pRadios);
-        m_pRadios = (wcl_int.CwclBluetoothRadios *)0;
+        wclCore.delete(m_pRadios);
+        m_pRadios = null;
       }
     }
 

@@ -38,16 +38,16 @@ public sealed partial class wclBluetoothService : IDisposable
 
   private unsafe void FreeService()
   {
-    if(m_pService != (wcl_int.CwclBluetoothService *)0)
+    if(m_pService != null)
     {
       wclCore.delete(m_pService);
-      m_pService = (wcl_int.CwclBluetoothService *)0;
+      m_pService = null;
     }
   }
 
 	public unsafe void Assign(wclBluetoothService Service)
     {
-		if(m_pService == (wcl_int.CwclBluetoothService *)0)
+		if(m_pService == null)
 			throw new System.ObjectDisposedException(ToString());
 
 		if(Service == null)
@@ -59,12 +59,12 @@ public sealed partial class wclBluetoothService : IDisposable
   public unsafe byte Channel
   {
     get{wcl_int.CwclBluetoothService *pThis = m_pService;
-      if(pThis == (wcl_int.CwclBluetoothService *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return pThis->m_iChannel;}
     set{wcl_int.CwclBluetoothService *pThis = m_pService;
-	if(pThis == (wcl_int.CwclBluetoothService *)0)
+	if(pThis == null)
 		throw new System.ObjectDisposedException(ToString());
 
 	wcl_int.CwclBluetoothService *p = pThis;
@@ -79,12 +79,12 @@ public sealed partial class wclBluetoothService : IDisposable
   public unsafe uint Handle
   {
   	get{wcl_int.CwclBluetoothService *pThis = m_pService;
-      if(pThis == (wcl_int.CwclBluetoothService *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return (uint)pThis->m_iHandle;}
     set{wcl_int.CwclBluetoothService *pThis = m_pService;
-      if(pThis == (wcl_int.CwclBluetoothService *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
       pThis->m_iHandle = (int)value;}
   }

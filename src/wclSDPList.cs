@@ -13,7 +13,7 @@ public sealed partial class wclBluetoothServices : IDisposable
 
   public unsafe void Add(wclBluetoothService Service)
   {
-    if(m_pServices == (wcl_int.CwclBluetoothServices *)0)
+    if(m_pServices == null)
       throw new System.ObjectDisposedException(ToString());
     if(Service == null)
       throw new CwclEInvalidArgument();
@@ -22,33 +22,33 @@ public sealed partial class wclBluetoothServices : IDisposable
     wcl_int.CwclBluetoothService *pMemory = (wcl_int.CwclBluetoothService *)wclCore.@new(32);
     try
     {
-      if(pMemory != (wcl_int.CwclBluetoothService *)0)
+      if(pMemory != null)
         pService = wclCore.ServiceInit(pMemory);
       else
-        pService = (wcl_int.CwclBluetoothService *)0;
+        pService = null;
     }
     catch
     {
-      wclCore.delete((void *)pMemory);
+      wclCore.delete(pMemory);
       throw;
     }
 
     if(wclCore.ServiceAssign(pService, Service.m_pService) != wclErrors.WCL_E_SUCCESS)
     {
-      wclCore.delete((void *)pService);
+      wclCore.delete(pService);
       throw new CwclEOutOfMemory();
     }
 
     if(wclCore.ServicesAdd(m_pServices, pService) != wclErrors.WCL_E_SUCCESS)
     {
-      wclCore.delete((void *)pService);
+      wclCore.delete(pService);
       throw new CwclEOutOfMemory();
     }
   }
 
   public unsafe void Assign(wclBluetoothServices Services)
   {
-    if(m_pServices == (wcl_int.CwclBluetoothServices *)0)
+    if(m_pServices == null)
       throw new System.ObjectDisposedException(ToString());
     if(Services == null)
       throw new CwclEInvalidArgument();
@@ -59,7 +59,7 @@ public sealed partial class wclBluetoothServices : IDisposable
 	public unsafe void Clear()
   {
     wcl_int.CwclBluetoothServices *pThis = m_pServices;
-      if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
+      if(pThis == null) throw new System.ObjectDisposedException(ToString());
 
       if(pThis->m_iCount != 0)
       {
@@ -74,7 +74,7 @@ public sealed partial class wclBluetoothServices : IDisposable
 	public unsafe void Delete(uint Index)
   {
     wcl_int.CwclBluetoothServices *pThis = m_pServices;
-      if(pThis == (wcl_int.CwclBluetoothServices *)0) throw new System.ObjectDisposedException(ToString());
+      if(pThis == null) throw new System.ObjectDisposedException(ToString());
 
       wclCore.ServicesDelete(pThis, (int)Index);
 	}
@@ -82,7 +82,7 @@ public sealed partial class wclBluetoothServices : IDisposable
   public unsafe uint Count
   {
   	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
-      if(pThis == (wcl_int.CwclBluetoothServices *)0)
+      if(pThis == null)
         throw new System.ObjectDisposedException(ToString());
 
       return (uint)pThis->m_iCount;}
@@ -91,7 +91,7 @@ public sealed partial class wclBluetoothServices : IDisposable
   public unsafe wclBluetoothService this[uint Index]
   {
 	get{wcl_int.CwclBluetoothServices *pThis = m_pServices;
-    if(pThis == (wcl_int.CwclBluetoothServices *)0)
+    if(pThis == null)
       throw new System.ObjectDisposedException(ToString());
     wcl_int.CwclBluetoothService *p = wclCore.ServicesItem(pThis, (int)Index);
     wclBluetoothService Service = new wclBluetoothService();
@@ -103,11 +103,11 @@ public sealed partial class wclBluetoothServices : IDisposable
 
     private unsafe void Dispose(bool Disposing)
     {
-      if(m_pServices != (wcl_int.CwclBluetoothServices *)0)
+      if(m_pServices != null)
       {
         Clear();
-        wclCore.delete((void *)m_pServices);
-        m_pServices = (wcl_int.CwclBluetoothServices *)0;
+        wclCore.delete(m_pServices);
+        m_pServices = null;
       }
     }
 

@@ -13,7 +13,7 @@ namespace wcl
             if (pDevice != null)
             {
                 wclCore.FreeHead((ATL.Head*)pDevice);
-                wclCore.delete((void*)pDevice);
+                wclCore.delete(pDevice);
                 m_pDevice = null;
             }
         }
@@ -23,7 +23,7 @@ namespace wcl
             if (pDevice != null)
             {
                 wclCore.FreeHead((ATL.Head*)pDevice);
-                wclCore.delete((void*)pDevice);
+                wclCore.delete(pDevice);
                 m_pDevice = null;
             }
         }
@@ -73,7 +73,7 @@ namespace wcl
                 if (pDevice != null)
                 {
                     wclCore.SerialDeviceFree(pDevice);
-                    wclCore.delete((void*)pDevice);
+                    wclCore.delete(pDevice);
                     m_pDevice = null;
                 }
             }
@@ -113,7 +113,7 @@ namespace wcl
             }
             catch
             {
-                wclCore.delete((void*)pMemory);
+                wclCore.delete(pMemory);
                 throw;
             }
             wclCore.SerialDeviceAssign(pDevice, Device.m_pDevice);
@@ -190,7 +190,7 @@ namespace wcl
             if (m_pDevices != null)
             {
                 Clear();
-                wclCore.delete((void*)m_pDevices);
+                wclCore.delete(m_pDevices);
                 m_pDevices = null;
             }
         }
@@ -216,7 +216,7 @@ namespace wcl
             var pDiscovery = m_pDiscovery;
             if (pDiscovery != null)
             {
-                wclCore.delete((void*)pDiscovery);
+                wclCore.delete(pDiscovery);
                 m_pDiscovery = null;
             }
         }
