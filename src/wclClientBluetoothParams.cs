@@ -12,9 +12,7 @@ namespace wcl
     public unsafe wclBluetoothRadio Radio { get { 
      if (m_pParams->m_pRadio == null) return null;
      wclBluetoothRadio res = new wclBluetoothRadio();
-     IntPtr p1 = (IntPtr)m_pParams->m_pRadio;
-     IntPtr p2 = (IntPtr)res.m_pRadio;
-     if (p1 != p2) *res.m_pRadio = *m_pParams->m_pRadio;
+     if (m_pParams->m_pRadio != res.m_pRadio) *res.m_pRadio = *m_pParams->m_pRadio;
      return res;
     }}
   }

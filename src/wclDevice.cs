@@ -16,11 +16,9 @@ public sealed class wclBluetoothDevice : IDisposable
 
   private unsafe void FreeDevice()
     {
-	    wcl_int.CwclBluetoothDevice *pDevice;
-        wcl_int.CwclBluetoothDevice *p = m_pDevice;
-	     if(p != null)
+        wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
+	     if(pDevice != null)
 		{
-          pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;
@@ -29,11 +27,9 @@ public sealed class wclBluetoothDevice : IDisposable
 
 	private unsafe void ReleaseDevice()
     {
-	    wcl_int.CwclBluetoothDevice *pDevice;
-        wcl_int.CwclBluetoothDevice *p = m_pDevice;
-	     if(p != null)
+        wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
+	     if(pDevice != null)
 		{
-          pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;
@@ -56,11 +52,9 @@ public sealed class wclBluetoothDevice : IDisposable
   {
     if(Disposing)
     {
-    	wcl_int.CwclBluetoothDevice *pDevice;
-		wcl_int.CwclBluetoothDevice *p = m_pDevice;
-		if(p != null)
+		wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
+		if(pDevice != null)
 		{
-	          pDevice = p;
               wclCore.DeviceFree(pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;

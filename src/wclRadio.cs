@@ -46,11 +46,9 @@ namespace wcl
       throw new CwclEInvalidArgument();
 
     wcl_int.CwclBluetoothRadio *pR = Radio.m_pRadio;
-      wcl_int.CwclBluetoothRadio *pDest;
     if(pR != m_pRadio)
     {
-    	pDest = m_pRadio;
-      pDest->m_eAPI = pR->m_eAPI;
+      m_pRadio->m_eAPI = pR->m_eAPI;
     }
 	}
 

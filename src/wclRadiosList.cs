@@ -48,14 +48,7 @@ public sealed partial class wclBluetoothRadios : IDisposable
       throw new System.ObjectDisposedException(ToString());
     if(Radios == null)
       throw new CwclEInvalidArgument();
-    wcl_int.CwclBluetoothRadios *pDest;
-    wcl_int.CwclBluetoothRadios *p = m_pRadios;
-    wcl_int.CwclBluetoothRadios *pSource;
-    {
-      pDest = p;
-      pSource = Radios.m_pRadios;
-      wclCore.RadiosAssign(pDest, pSource);
-    }
+    wclCore.RadiosAssign(m_pRadios, Radios.m_pRadios);
   }
 
   public unsafe void Clear()

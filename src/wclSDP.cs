@@ -67,10 +67,9 @@ public sealed partial class wclBluetoothService : IDisposable
 	if(pThis == null)
 		throw new System.ObjectDisposedException(ToString());
 
-	wcl_int.CwclBluetoothService *p = pThis;
-	if(value != p->m_iChannel)
+	if(value != pThis->m_iChannel)
 	{
-		p->m_iChannel = value;
+		pThis->m_iChannel = value;
 		
 	}
 	}

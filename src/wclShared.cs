@@ -139,14 +139,13 @@ namespace wcl
             {
                 throw new System.ObjectDisposedException(ToString());
             }
-            var pList = pDevices;
-            if (pList->m_iCount > 0)
+            if (pDevices->m_iCount > 0)
             {
                 do
                 {
-                    wclCore.SerialDevicesDelete(pList, 0);
+                    wclCore.SerialDevicesDelete(pDevices, 0);
                 }
-                while (pList->m_iCount > 0);
+                while (pDevices->m_iCount > 0);
             }
         }
         public unsafe void Delete(uint Index)
