@@ -16,9 +16,11 @@ public sealed class wclBluetoothDevice : IDisposable
 
   private unsafe void FreeDevice()
     {
-        wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
-	     if(pDevice != null)
+	    wcl_int.CwclBluetoothDevice *pDevice;
+        wcl_int.CwclBluetoothDevice *p = m_pDevice;
+	     if(p != null)
 		{
+          pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;
@@ -27,9 +29,11 @@ public sealed class wclBluetoothDevice : IDisposable
 
 	private unsafe void ReleaseDevice()
     {
-        wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
-	     if(pDevice != null)
+	    wcl_int.CwclBluetoothDevice *pDevice;
+        wcl_int.CwclBluetoothDevice *p = m_pDevice;
+	     if(p != null)
 		{
+          pDevice = p;
           wclCore.FreeHead((ATL.Head*)pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;
@@ -52,9 +56,11 @@ public sealed class wclBluetoothDevice : IDisposable
   {
     if(Disposing)
     {
-		wcl_int.CwclBluetoothDevice *pDevice = m_pDevice;
-		if(pDevice != null)
+    	wcl_int.CwclBluetoothDevice *pDevice;
+		wcl_int.CwclBluetoothDevice *p = m_pDevice;
+		if(p != null)
 		{
+	          pDevice = p;
               wclCore.DeviceFree(pDevice);
             wclCore.delete(pDevice);
             m_pDevice = null;
