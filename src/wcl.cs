@@ -413,12 +413,12 @@ namespace wcl
         public event EventHandler OnDisconnect;
 
         [SpecialName]
-        protected void raise_OnDisconnect(Object value0, EventArgs value1)
+        protected void raise_OnDisconnect(Object sender, EventArgs e)
         {
             EventHandler temp = OnDisconnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -428,12 +428,12 @@ namespace wcl
         public event wclConnectEventHandler OnConnect;
 
         [SpecialName]
-        protected void raise_OnConnect(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnConnect(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnConnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -443,12 +443,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXConnect;
 
         [SpecialName]
-        protected void raise_OnOBEXConnect(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXConnect(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXConnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -458,12 +458,12 @@ namespace wcl
         public event EventHandler OnOBEXDisconnect;
 
         [SpecialName]
-        protected void raise_OnOBEXDisconnect(Object value0, EventArgs value1)
+        protected void raise_OnOBEXDisconnect(Object sender, EventArgs e)
         {
             EventHandler temp = OnOBEXDisconnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -473,12 +473,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXPutComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXPutComplete(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXPutComplete(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXPutComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -488,12 +488,12 @@ namespace wcl
         public event wclOBEXProgressEventHandler OnOBEXProgress;
 
         [SpecialName]
-        protected void raise_OnOBEXProgress(Object value0, wclOBEXProgressEventArgs value1)
+        protected void raise_OnOBEXProgress(Object sender, wclOBEXProgressEventArgs e)
         {
             wclOBEXProgressEventHandler temp = OnOBEXProgress;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -503,12 +503,12 @@ namespace wcl
         public event wclOBEXGetCompleteEventHandler OnOBEXGetComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXGetComplete(Object value0, wclOBEXGetCompleteEventArgs value1)
+        protected void raise_OnOBEXGetComplete(Object sender, wclOBEXGetCompleteEventArgs e)
         {
             wclOBEXGetCompleteEventHandler temp = OnOBEXGetComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
     }
@@ -989,12 +989,12 @@ namespace wcl
         public event EventHandler OnDisconnect;
 
         [SpecialName]
-        protected void raise_OnDisconnect(Object value0, EventArgs value1)
+        protected void raise_OnDisconnect(Object sender, EventArgs e)
         {
             EventHandler temp = OnDisconnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1004,12 +1004,12 @@ namespace wcl
         public event wclConnectEventHandler OnConnect;
 
         [SpecialName]
-        protected void raise_OnConnect(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnConnect(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnConnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1019,12 +1019,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXConnect;
 
         [SpecialName]
-        protected void raise_OnOBEXConnect(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXConnect(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXConnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1034,12 +1034,12 @@ namespace wcl
         public event EventHandler OnOBEXDisconnect;
 
         [SpecialName]
-        protected void raise_OnOBEXDisconnect(Object value0, EventArgs value1)
+        protected void raise_OnOBEXDisconnect(Object sender, EventArgs e)
         {
             EventHandler temp = OnOBEXDisconnect;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1049,12 +1049,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXPutComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXPutComplete(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXPutComplete(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXPutComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1064,12 +1064,12 @@ namespace wcl
         public event wclOBEXProgressEventHandler OnOBEXProgress;
 
         [SpecialName]
-        protected void raise_OnOBEXProgress(Object value0, wclOBEXProgressEventArgs value1)
+        protected void raise_OnOBEXProgress(Object sender, wclOBEXProgressEventArgs e)
         {
             wclOBEXProgressEventHandler temp = OnOBEXProgress;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1079,12 +1079,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXDeleteComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXDeleteComplete(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXDeleteComplete(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXDeleteComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1094,12 +1094,12 @@ namespace wcl
         public event wclOBEXDirCompleteEventHandler OnOBEXDirComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXDirComplete(Object value0, wclOBEXDirCompleteEventArgs value1)
+        protected void raise_OnOBEXDirComplete(Object sender, wclOBEXDirCompleteEventArgs e)
         {
             wclOBEXDirCompleteEventHandler temp = OnOBEXDirComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1109,12 +1109,12 @@ namespace wcl
         public event wclOBEXGetCompleteEventHandler OnOBEXGetComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXGetComplete(Object value0, wclOBEXGetCompleteEventArgs value1)
+        protected void raise_OnOBEXGetComplete(Object sender, wclOBEXGetCompleteEventArgs e)
         {
             wclOBEXGetCompleteEventHandler temp = OnOBEXGetComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1124,12 +1124,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXMakeDirComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXMakeDirComplete(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXMakeDirComplete(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXMakeDirComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
 
@@ -1139,12 +1139,12 @@ namespace wcl
         public event wclConnectEventHandler OnOBEXSetPathComplete;
 
         [SpecialName]
-        protected void raise_OnOBEXSetPathComplete(Object value0, wclConnectEventArgs value1)
+        protected void raise_OnOBEXSetPathComplete(Object sender, wclConnectEventArgs e)
         {
             wclConnectEventHandler temp = OnOBEXSetPathComplete;
             if (temp != null)
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
     }

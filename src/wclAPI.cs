@@ -79,24 +79,24 @@ namespace wcl
 		}
 
 		public event EventHandler	AfterLoad;
-		protected void raise_AfterLoad(object value0, EventArgs value1)
+		protected void raise_AfterLoad(object sender, EventArgs e)
 		{
 			if(AfterLoad != null)
-				AfterLoad(value0, value1);
+				AfterLoad(sender, e);
 		}
 
 		public event EventHandler	AfterUnload;
-		protected void raise_AfterUnload(object value0, EventArgs value1)
+		protected void raise_AfterUnload(object sender, EventArgs e)
 		{
 			if(AfterUnload != null)
-				AfterUnload(value0, value1);
+				AfterUnload(sender, e);
 		}
 
 		public event EventHandler	OnChanged;
-		protected void raise_OnChanged(object value0, EventArgs value1)
+		protected void raise_OnChanged(object sender, EventArgs e)
 		{
 			if(OnChanged != null)
-				OnChanged(value0, value1);
+				OnChanged(sender, e);
 		}
 
 		protected sealed override void Dispose(Boolean disposing)

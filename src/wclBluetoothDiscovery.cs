@@ -86,20 +86,20 @@ namespace wcl
 
         // Triggers the OnDiscoveryStarted event
         [SpecialName]
-        protected void raise_OnDiscoveryStarted(Object value0, wclBluetoothDiscoveryStartedEventArgs value1)
+        protected void raise_OnDiscoveryStarted(Object sender, wclBluetoothDiscoveryStartedEventArgs e)
         {
             wclBluetoothDiscoveryStartedEventHandler h = OnDiscoveryStarted;
-            if (h != null) h(value0, value1);
+            if (h != null) h(sender, e);
         }
 
         public event wclBluetoothDiscoveryCompleteEventHandler OnDiscoveryComplete;
 
         // Triggers the OnDiscoveryComplete event
         [SpecialName]
-        protected void raise_OnDiscoveryComplete(Object value0, wclBluetoothDiscoveryCompleteEventArgs value1)
+        protected void raise_OnDiscoveryComplete(Object sender, wclBluetoothDiscoveryCompleteEventArgs e)
         {
             wclBluetoothDiscoveryCompleteEventHandler h = OnDiscoveryComplete;
-            if (h != null) h(value0, value1);
+            if (h != null) h(sender, e);
         }
         #endregion
 

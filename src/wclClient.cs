@@ -41,11 +41,11 @@ namespace wcl {
     }
 
     private void Destroy() {
-      DebugDispose();
+      FreeNative();
 
     }
 
-    private void DebugDispose() {
+    private void FreeNative() {
       unsafe {
         wcl_int.CwclClient* pClient = m_pClient;
 
@@ -138,27 +138,27 @@ namespace wcl {
 
     public event EventHandler OnDisconnect;
 
-    protected void raise_OnDisconnect(object value0, EventArgs value1) {
+    protected void raise_OnDisconnect(object sender, EventArgs e) {
       EventHandler ev = OnDisconnect;
       if (ev != null)
-        ev(value0, value1);
+        ev(sender, e);
     }
 
 
     public event wclConnectEventHandler OnConnect;
 
-    protected void raise_OnConnect(object value0, wclConnectEventArgs value1) {
+    protected void raise_OnConnect(object sender, wclConnectEventArgs e) {
       wclConnectEventHandler ev = OnConnect;
       if (ev != null)
-        ev(value0, value1);
+        ev(sender, e);
     }
 
     public event wclDataEventHandler OnData;
 
-    protected void raise_OnData(object value0, wclDataEventArgs value1) {
+    protected void raise_OnData(object sender, wclDataEventArgs e) {
       wclDataEventHandler ev = OnData;
       if (ev != null)
-        ev(value0, value1);
+        ev(sender, e);
     }
 
     protected override sealed void Dispose(bool disposing) {
@@ -170,7 +170,7 @@ namespace wcl {
         }
       } else {
         try {
-          DebugDispose();
+          FreeNative();
         } finally {
           base.Dispose(false);
         }

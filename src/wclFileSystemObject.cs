@@ -37,7 +37,7 @@ namespace wcl {
       }
     }
 
-    private void DebugDispose() {
+    private void FreeNative() {
       unsafe {
         wcl_int.CwclFileSystemObject* pObject = m_pObject;
 
@@ -137,7 +137,7 @@ namespace wcl {
           }
         }
       } else {
-        DebugDispose();
+        FreeNative();
       }
     }
 

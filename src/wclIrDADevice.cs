@@ -11,10 +11,10 @@ namespace wcl {
     }
 
     private void Destroy() {
-      DebugDispose();
+      FreeNative();
     }
 
-    private void DebugDispose() {
+    private void FreeNative() {
       unsafe {
         wcl_int.CwclIrDADevice* pDevice = m_pDevice;
 
@@ -41,9 +41,9 @@ namespace wcl {
 
     protected void Dispose(bool disposing) {
       if (disposing) {
-        DebugDispose();
+        FreeNative();
       } else {
-        DebugDispose();
+        FreeNative();
       }
     }
 

@@ -35,11 +35,11 @@ namespace wcl {
     }
 
     private void Destroy() {
-      DebugDispose();
+      FreeNative();
 
     }
 
-    private void DebugDispose() {
+    private void FreeNative() {
       unsafe {
         wcl_int.CwclIrDADiscovery* pDiscovery = m_pDiscovery;
 
@@ -63,7 +63,7 @@ namespace wcl {
         }
       } else {
         try {
-          DebugDispose();
+          FreeNative();
         } finally {
           base.Dispose(false);
         }
@@ -105,16 +105,16 @@ namespace wcl {
         }
       }
     public event wclIrDACompleteEventHandler OnComplete;
-    protected void raise_OnComplete(object value0, wclIrDACompleteEventArgs value1) {
+    protected void raise_OnComplete(object sender, wclIrDACompleteEventArgs e) {
       wclIrDACompleteEventHandler ev = OnComplete;
       if (ev != null)
-        ev(value0, value1);
+        ev(sender, e);
     }
     public event EventHandler OnStarted;
-    protected void raise_OnStarted(object value0, EventArgs value1) {
+    protected void raise_OnStarted(object sender, EventArgs e) {
       EventHandler ev = OnStarted;
       if (ev != null)
-        ev(value0, value1);
+        ev(sender, e);
     }
   } //wclIrDADiscovery
 }
